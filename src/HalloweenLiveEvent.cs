@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DriftwoodIsland;
 using DriftwoodIsland.Data;
-using DriftwoodIsland.Game;
 using DriftwoodIsland.Logic;
 using UnityEngine;
 

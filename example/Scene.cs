@@ -1,0 +1,77 @@
+// The scene as Unity would load it: objects, components, serialized fields and button wiring,
+// built in code. Each feature adds its objects here.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+static class Scene
+{
+	static readonly List<GameObject> roots = new List<GameObject>();
+
+	public static void Build()
+	{
+		// Built inactive and then activated, so every script has its serialized fields before its Awake.
+		GameObject canvas = Root("Canvas");
+		canvas.SetActive(false);
+		canvas.SetActive(true);
+	}
+
+	/// <summary>Prints the game state that no object on screen shows.</summary>
+	public static void ShowState()
+	{
+	}
+
+	public static IEnumerable<Transform> Roots() { return roots.Where(r => r != null).Select(r => r.transform); }
+
+	public static GameObject Find(string name, bool activeOnly)
+	{
+		return Roots().SelectMany(All).Select(t => t.gameObject)
+			.FirstOrDefault(go => go.name == name && (!activeOnly || go.activeInHierarchy));
+	}
+
+	static IEnumerable<Transform> All(Transform t)
+	{
+		yield return t;
+		for (int i = 0; i < t.childCount; i++) foreach (Transform c in All(t.GetChild(i))) yield return c;
+	}
+
+	static GameObject Root(string name)
+	{
+		var go = new GameObject(name);
+		roots.Add(go);
+		return go;
+	}
+
+	static GameObject Add(string name, Transform parent, bool active = true)
+	{
+		var go = new GameObject(name);
+		go.SetActive(active);
+		go.transform.SetParent(parent, false);
+		return go;
+	}
+
+	static T Add<T>(string name, Transform parent, bool active = true) where T : Component
+	{
+		return Add(name, parent, active).AddComponent<T>();
+	}
+
+	static TextMeshProUGUI Text(string name, Transform parent, string text = "")
+	{
+		TextMeshProUGUI t = Add<TextMeshProUGUI>(name, parent);
+		t.text = text;
+		return t;
+	}
+
+	static Button Button(string name, Transform parent, Action onClick)
+	{
+		Button b = Add<Button>(name, parent);
+		b.targetGraphic = b.gameObject.AddComponent<Image>();
+		b.onClick.AddListener(() => onClick());
+		return b;
+	}
+
+	static void Set(object target, string field, object value) { Serializer.Set(target, field, value); }
+}

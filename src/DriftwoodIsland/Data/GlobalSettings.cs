@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Xml;
+using UnityEngine;
+
+namespace DriftwoodIsland.Data
+{
+	/// <summary>
+	/// The game's settings, read from settings.xml when first asked; a value is
+	/// &lt;value key="NAME"&gt;number&lt;/value&gt; under the root.
+	/// </summary>
+	public static class GlobalSettings
+	{
+		public enum Category
+		{
+			CARD_PACK_COST
+		}
+
+		private static XmlDocument document;
+
+		public static XmlDocument Document
+		{
+			get
+			{
+				if (document == null)
+				{
+					XmlDocument loaded = new XmlDocument();
+					loaded.LoadXml(Resources.Load<TextAsset>("settings").text);
+					document = loaded;
+				}
+				return document;
+			}
+		}
+
+		public static float GetValue(Category category)
+		{
+			XmlNode node = Document.DocumentElement.SelectSingleNode(string.Format("value[@key='{0}']", category));
+			if (node == null)
+			{
+				throw new KeyNotFoundException(string.Format("settings.xml has no value {0}", category));
+			}
+			return float.Parse(node.InnerText.Trim(), CultureInfo.InvariantCulture);
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace DriftwoodIsland.Data
+{
+	public enum LiveEventState
+	{
+		Inactive,
+		Available,
+		Active,
+		Expired
+	}
+}

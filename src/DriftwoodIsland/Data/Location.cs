@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+
+namespace DriftwoodIsland.Data
+{
+	/// <summary>
+	/// A place on the island, with the stories waiting there.
+	/// </summary>
+	public class Location : Base
+	{
+		public List<Story> Stories { get; set; } = new List<Story>();
+
+		public void AddStory(Story story)
+		{
+			Stories.Add(story);
+		}
+
+		public void RemoveStory(string id)
+		{
+			Stories.RemoveAll((x) => x.Id == id);
+		}
+	}
+}

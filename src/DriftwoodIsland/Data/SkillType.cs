@@ -1,0 +1,13 @@
+namespace DriftwoodIsland.Data
+{
+	/// <summary>
+	/// The birds, each with its skill.
+	/// </summary>
+	public enum SkillType
+	{
+		Pigeon,
+		Kiwi,
+		Woodpecker,
+		Rooster
+	}
+}

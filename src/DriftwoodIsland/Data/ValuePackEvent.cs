@@ -1,0 +1,8 @@
+using UnityEngine.Events;
+
+namespace DriftwoodIsland.Data
+{
+	public class ValuePackEvent : UnityEvent<ValuePackData>
+	{
+	}
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// State of the pirate event.
+/// </summary>
+public enum PirateState
+{
+	None,
+	Waiting,
+	Active,
+	Finished
+}
