@@ -16,7 +16,15 @@ static class Scene
 		// Built inactive and then activated, so every script has its serialized fields before its Awake.
 		GameObject canvas = Root("Canvas");
 		canvas.SetActive(false);
+		Add<DriftwoodIsland.Game>("Game", canvas.transform);
+		BuildAds(canvas.transform);
 		canvas.SetActive(true);
+	}
+
+	static void BuildAds(Transform canvas)
+	{
+		AdsManager ads = Add<AdsManager>("AdsManager", canvas);
+		Button("TestVideoButton", canvas, ads.ShowTestVideo);
 	}
 
 	/// <summary>Prints the game state that no object on screen shows.</summary>

@@ -20,6 +20,9 @@ namespace DriftwoodIsland
 		private void Awake()
 		{
 			Instance = this;
+			SocialManager.AddConnection(new KongregateConnection());
+			AudioController.PlayMusic("music_island");
+			IsReady = true;
 		}
 
 		public bool TutorialCanOpen(string id)
