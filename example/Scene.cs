@@ -16,7 +16,18 @@ static class Scene
 		// Built inactive and then activated, so every script has its serialized fields before its Awake.
 		GameObject canvas = Root("Canvas");
 		canvas.SetActive(false);
+		BuildGame(canvas.transform);
 		canvas.SetActive(true);
+	}
+
+	/// <summary>The Game first, so it wakes first; the shop view with its gem count; the navigation.</summary>
+	static void BuildGame(Transform canvas)
+	{
+		var game = Add<DriftwoodIsland.Game>("Game", canvas);
+		var shop = Add<DriftwoodIsland.ShopView>("Shop", canvas);
+		Set(shop, "gemsText", Text("Gems", shop.transform));
+		Set(game, "shopView", shop);
+		Set(game, "navigation", Add<DriftwoodIsland.Navigation>("Navigation", canvas));
 	}
 
 	/// <summary>Prints the game state that no object on screen shows.</summary>

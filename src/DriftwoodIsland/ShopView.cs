@@ -1,3 +1,5 @@
+using DriftwoodIsland.Data;
+using TMPro;
 using UnityEngine;
 
 namespace DriftwoodIsland
@@ -7,9 +9,12 @@ namespace DriftwoodIsland
 	/// </summary>
 	public class ShopView : MonoBehaviour
 	{
+		[SerializeField]
+		private TextMeshProUGUI gemsText;
+
 		public void Refresh()
 		{
-			throw new System.NotImplementedException();
+			gemsText.SetText("{0} gems", Collection.GetObject<Resource>("resource_gem").Amount.Current);
 		}
 	}
 }

@@ -10,8 +10,6 @@ namespace DriftwoodIsland.Data
 	{
 		public Discover Discover { get; set; }
 
-		public DescriptionInfo DescriptionInfo { get; set; }
-
 		public List<string> Memory { get; set; }
 
 		public bool Sealed { get; set; }

@@ -13,7 +13,8 @@ namespace DriftwoodIsland.Data
 	{
 		public enum Category
 		{
-			CARD_PACK_COST
+			CARD_PACK_COST,
+			STARTING_GEMS
 		}
 
 		private static XmlDocument document;

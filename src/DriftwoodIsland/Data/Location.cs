@@ -7,6 +7,8 @@ namespace DriftwoodIsland.Data
 	/// </summary>
 	public class Location : Base
 	{
+		public DescriptionInfo DescriptionInfo { get; set; }
+
 		public List<Story> Stories { get; set; } = new List<Story>();
 
 		public void AddStory(Story story)

@@ -9,6 +9,11 @@ namespace DriftwoodIsland.Data
 	{
 		public string Generated { get; set; }
 
+		/// <summary>
+		/// The story's XML from its recipe.
+		/// </summary>
+		public string Content { get; set; }
+
 		public Location Location { get; set; }
 
 		public float Progress { get; set; }

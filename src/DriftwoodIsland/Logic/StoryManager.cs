@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using DriftwoodIsland.Data;
+using UnityEngine;
 using UnityEngine.Events;
 
 namespace DriftwoodIsland.Logic
@@ -16,7 +17,20 @@ namespace DriftwoodIsland.Logic
 		/// </summary>
 		public static Story CreateStory(string id, Location location, List<Person> people, float progress)
 		{
-			throw new System.NotImplementedException();
+			Recipe recipe;
+			if (location == null || !Collection.CookBook.Recipes.TryGetValue(id, out recipe))
+			{
+				Debug.LogWarning(string.Format("No story {0} at {1}", id, location == null ? "no location" : location.Id));
+				return null;
+			}
+
+			Story story = (Story)Collection.Factory.Create(recipe);
+			story.Location = location;
+			story.People = people;
+			story.Progress = progress;
+			location.AddStory(story);
+			Collection.AddStory(story.Id, story);
+			return story;
 		}
 
 		/// <summary>
