@@ -122,6 +122,7 @@ public class CastleChunk : MonoBehaviour {
                 animating = false;
                 hueControl = 0;
                 diffuseControl = 1.0f;
+                SetMaterial();
 
             } else {
 

@@ -214,8 +214,8 @@ public class DamselIsleView : MonoBehaviour {
 
                 if (debugStage > 0 && debugStage < 8) {
 
-                    // Debug step n plays piece n - 2.
-                    castleChunks[debugStage - 2].OnShowStart(debugStage - 2, rainbowDuration, glowDuration, amplitude, rainbowCycles, audioSource, castleMaterial);
+                    // Debug step n plays piece n - 1.
+                    castleChunks[debugStage - 1].OnShowStart(debugStage - 1, rainbowDuration, glowDuration, amplitude, rainbowCycles, audioSource, castleMaterial);
 
                 } else {
 
