@@ -14,6 +14,8 @@ static class Program
 	{
 		if (args.Length > 0) Resources.Folder = System.IO.Path.GetFullPath(args[0]);
 		Scene.Build();
+		// The first frame (every Start) runs before any input, as in Unity.
+		PlayerLoop.Step();
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{

@@ -16,7 +16,37 @@ static class Scene
 		// Built inactive and then activated, so every script has its serialized fields before its Awake.
 		GameObject canvas = Root("Canvas");
 		canvas.SetActive(false);
+		BuildCastle(canvas.transform);
 		canvas.SetActive(true);
+	}
+
+	/// <summary>The castle island: cover, castle base and its pieces (blank before/after sprites), portals, island button.</summary>
+	static void BuildCastle(Transform canvas)
+	{
+		DamselManager manager = Add<DamselManager>("DamselManager", canvas);
+		DamselIsleView view = Add<DamselIsleView>("DamselIsle", canvas);
+		Set(view, "CastleImage", Chunk("Castle", view.transform, "base").GetComponent<Image>());
+		var pieces = new List<CastleChunk>();
+		for (int i = 1; i <= 7; i++) pieces.Add(Chunk("Piece" + i, view.transform, "piece" + i));
+		Set(view, "castleChunks", pieces);
+		Image cover = Add<Image>("Cover", view.transform);
+		cover.sprite = new Sprite { name = "cover" };
+		Set(view, "castleCover", cover);
+		Set(view, "portalPrefab", Resources.Load<GameObject>("CloudAnimation"));
+		Set(view, "audioSource", view.gameObject.AddComponent<AudioSource>());
+		Set(view, "castleMaterial", new Material { name = "castle" });
+		Button("Island", view.transform, view.AnimateNext);
+		Set(manager, "isleView", view);
+	}
+
+	static CastleChunk Chunk(string name, Transform parent, string sprite)
+	{
+		Image image = Add<Image>(name, parent);
+		image.sprite = new Sprite { name = sprite + "_before" };
+		CastleChunk chunk = image.gameObject.AddComponent<CastleChunk>();
+		Set(chunk, "BeforeReplace", image.sprite);
+		Set(chunk, "AfterReplace", new Sprite { name = sprite + "_after" });
+		return chunk;
 	}
 
 	/// <summary>Prints the game state that no object on screen shows.</summary>

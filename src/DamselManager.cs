@@ -1,8 +1,12 @@
+using System;
+using System.Xml;
+using DriftwoodIsland.Data;
 using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
-/// Holds the castle event's stage and state; moving either raises its event.
+/// Holds the castle event's stage and state, read from settings.xml; moving either raises its
+/// event. Its Start hands the isle view the stage.
 /// </summary>
 public class DamselManager : MonoBehaviour
 {
@@ -11,6 +15,9 @@ public class DamselManager : MonoBehaviour
 	public static UnityEvent<int> onStageChange = new UnityEvent<int>();
 
 	public static UnityEvent<DamselState> onStateChange = new UnityEvent<DamselState>();
+
+	[SerializeField]
+	private DamselIsleView isleView;
 
 	private int stage;
 
@@ -21,6 +28,17 @@ public class DamselManager : MonoBehaviour
 	private void Awake()
 	{
 		instance = this;
+		XmlElement settings = (XmlElement)GlobalSettings.Document.DocumentElement.SelectSingleNode("damsel");
+		stage = int.Parse(settings.GetAttribute("stage"));
+		state.Type = (DamselStateType)Enum.Parse(typeof(DamselStateType), settings.GetAttribute("state"));
+		state.Data.isStarted = bool.Parse(settings.GetAttribute("started"));
+		state.Data.isCompleted = bool.Parse(settings.GetAttribute("completed"));
+		castleShown = bool.Parse(settings.GetAttribute("shown"));
+	}
+
+	private void Start()
+	{
+		isleView.Init(stage);
 	}
 
 	public void SetStage(int stage)
@@ -33,6 +51,14 @@ public class DamselManager : MonoBehaviour
 	{
 		this.state = state;
 		onStateChange.Invoke(state);
+	}
+
+	/// <summary>
+	/// Sets the state's type, keeping whether the event started and was completed.
+	/// </summary>
+	public void SetStateType(DamselStateType type)
+	{
+		SetState(new DamselState { Data = state.Data, Type = type });
 	}
 
 	public bool ShownCastle()
