@@ -18,6 +18,7 @@ static class Scene
 		canvas.SetActive(false);
 		BuildGame(canvas.transform);
 		BuildAds(canvas.transform);
+		BuildCastle(canvas.transform);
 		canvas.SetActive(true);
 	}
 
@@ -35,6 +36,35 @@ static class Scene
 	{
 		AdsManager ads = Add<AdsManager>("AdsManager", canvas);
 		Button("TestVideoButton", canvas, ads.ShowTestVideo);
+	}
+
+	/// <summary>The castle island: cover, castle base and its pieces (blank before/after sprites), portals, island button.</summary>
+	static void BuildCastle(Transform canvas)
+	{
+		DamselManager manager = Add<DamselManager>("DamselManager", canvas);
+		DamselIsleView view = Add<DamselIsleView>("DamselIsle", canvas);
+		Set(view, "CastleImage", Chunk("Castle", view.transform, "base").GetComponent<Image>());
+		var pieces = new List<CastleChunk>();
+		for (int i = 1; i <= 7; i++) pieces.Add(Chunk("Piece" + i, view.transform, "piece" + i));
+		Set(view, "castleChunks", pieces);
+		Image cover = Add<Image>("Cover", view.transform);
+		cover.sprite = new Sprite { name = "cover" };
+		Set(view, "castleCover", cover);
+		Set(view, "portalPrefab", Resources.Load<GameObject>("CloudAnimation"));
+		Set(view, "audioSource", view.gameObject.AddComponent<AudioSource>());
+		Set(view, "castleMaterial", new Material { name = "castle" });
+		Button("Island", view.transform, view.AnimateNext);
+		Set(manager, "isleView", view);
+	}
+
+	static CastleChunk Chunk(string name, Transform parent, string sprite)
+	{
+		Image image = Add<Image>(name, parent);
+		image.sprite = new Sprite { name = sprite + "_before" };
+		CastleChunk chunk = image.gameObject.AddComponent<CastleChunk>();
+		Set(chunk, "BeforeReplace", image.sprite);
+		Set(chunk, "AfterReplace", new Sprite { name = sprite + "_after" });
+		return chunk;
 	}
 
 	/// <summary>Prints the game state that no object on screen shows.</summary>
