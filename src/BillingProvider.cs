@@ -41,3 +41,60 @@ public class BillingProduct
          };
    }
 }
+
+/// <summary>
+/// Buys products through the store (UnityEngine.Purchasing). The products come from settings.xml:
+/// &lt;products&gt;&lt;product sku=".." title=".." gems="100" price="0.99"/&gt;&lt;/products&gt;. A paid product
+/// adds its gems; every answer goes to analytics ("purchase") and to onPurchase.
+/// </summary>
+public class BillingProvider : MonoBehaviour, IStoreListener
+{
+   public static BillingProvider instance;
+
+   public List<BillingProduct> products = new List<BillingProduct>();
+   public PurchaseEvent onPurchase = new PurchaseEvent();
+
+   void Awake()
+   {
+      instance = this;
+      foreach (System.Xml.XmlElement node in DriftwoodIsland.Data.GlobalSettings.Document.DocumentElement.SelectNodes("products/product"))
+      {
+         products.Add(new BillingProduct
+         {
+            sku = node.GetAttribute("sku"),
+            title = node.GetAttribute("title"),
+            gems = int.Parse(node.GetAttribute("gems")),
+            price = float.Parse(node.GetAttribute("price"), System.Globalization.CultureInfo.InvariantCulture),
+            product = new Product(node.GetAttribute("sku"))
+         });
+      }
+      UnityPurchasing.Initialize(this);
+   }
+
+   public void Buy(BillingProduct product)
+   {
+      UnityPurchasing.InitiatePurchase(product.product);
+   }
+
+   public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
+   {
+      Complete(e.purchasedProduct, true);
+      return PurchaseProcessingResult.Complete;
+   }
+
+   public void OnPurchaseFailed(Product product, PurchaseFailureReason reason)
+   {
+      Complete(product, false);
+   }
+
+   void Complete(Product product, bool success)
+   {
+      BillingProduct billingProduct = products.Find(p => p.product == product);
+      if (success)
+      {
+         DriftwoodIsland.Data.Collection.GetObject<DriftwoodIsland.Data.Resource>("resource_gem").Amount.RawCurrent += billingProduct.gems;
+      }
+      DriftwoodIsland.Logic.AnalyticsManager.SendEvent("purchase", billingProduct.GetAnalyticsField(success));
+      onPurchase.Invoke(success, billingProduct);
+   }
+}

@@ -14,6 +14,7 @@ namespace DriftwoodIsland.Data
 		public enum Category
 		{
 			CARD_PACK_COST,
+			CARD_PACK_SIZE,
 			STARTING_GEMS
 		}
 

@@ -15,9 +15,20 @@ namespace DriftwoodIsland.Logic
 			instance = this;
 		}
 
+		/// <summary>
+		/// The shortfall of the price and the first product whose gems cover it (else the last one).
+		/// </summary>
 		public MissingInfo Buy(Modifier price)
 		{
-			throw new System.NotImplementedException();
+			ItemModifier modifier = (ItemModifier)price;
+			float amount = -modifier.Current - ((Resource)modifier.Item).Amount.Current;
+			var products = BillingProvider.instance.products;
+			return new MissingInfo
+			{
+				item = modifier.Item,
+				amount = amount,
+				product = products.Find(p => p.gems >= amount) ?? products[products.Count - 1]
+			};
 		}
 	}
 }

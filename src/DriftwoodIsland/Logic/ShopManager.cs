@@ -10,10 +10,13 @@ namespace DriftwoodIsland.Logic
 	public class ShopManager : MonoBehaviour
 	{
 		/// <summary>
-		/// A price as the shop shows it.
+		/// A price as the shop shows it: the item and the change of its amount (negative to spend).
 		/// </summary>
 		public class PriceTag
 		{
+			public Base Item;
+
+			public float Amount;
 		}
 
 		public static ShopManager instance;
@@ -25,17 +28,36 @@ namespace DriftwoodIsland.Logic
 
 		public List<PriceTag> GetPriceTags(List<Modifier> modifiers)
 		{
-			throw new System.NotImplementedException();
+			List<PriceTag> tags = new List<PriceTag>();
+			foreach (ItemModifier modifier in modifiers)
+			{
+				tags.Add(new PriceTag { Item = modifier.Item, Amount = modifier.Current });
+			}
+			return tags;
 		}
 
+		/// <summary>
+		/// True when the player holds enough for the (negative) change.
+		/// </summary>
 		public bool CanPay(Modifier price)
 		{
-			throw new System.NotImplementedException();
+			ItemModifier modifier = (ItemModifier)price;
+			return ((Resource)modifier.Item).Amount.Current + modifier.Current >= 0;
 		}
 
+		/// <summary>
+		/// Applies the change when the player can pay; the reason and id are sent to analytics.
+		/// </summary>
 		public bool TryToPay(Modifier price, string reason, string id)
 		{
-			throw new System.NotImplementedException();
+			if (!CanPay(price))
+			{
+				return false;
+			}
+			ItemModifier modifier = (ItemModifier)price;
+			((Resource)modifier.Item).Amount.RawCurrent += modifier.Current;
+			AnalyticsManager.SendEvent("spend", new Dictionary<string, object> { { "reason", reason }, { "id", id }, { "item", modifier.Item.Id }, { "change", modifier.Current } });
+			return true;
 		}
 	}
 }
