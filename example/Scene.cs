@@ -18,7 +18,10 @@ static class Scene
 		canvas.SetActive(false);
 		BuildGame(canvas.transform);
 		BuildAds(canvas.transform);
+		BuildShop(canvas.transform);
 		canvas.SetActive(true);
+		// The missing dialog is saved open so it wakes (MissingView.instance), then starts closed.
+		Find("MissingView", false).SetActive(false);
 	}
 
 	/// <summary>The Game first, so it wakes first; the shop view with its gem count; the navigation.</summary>
@@ -35,6 +38,49 @@ static class Scene
 	{
 		AdsManager ads = Add<AdsManager>("AdsManager", canvas);
 		Button("TestVideoButton", canvas, ads.ShowTestVideo);
+	}
+
+	/// <summary>
+	/// The shop's card count and card pack button; the card pack dialog with its reveal panel (three
+	/// cards, blank named sprites); the shop and missing managers, the missing-gems dialog and billing.
+	/// </summary>
+	static void BuildShop(Transform canvas)
+	{
+		Transform shop = Find("Shop", false).transform;
+		Set(shop.GetComponent<DriftwoodIsland.ShopView>(), "cardsText", Text("Cards", shop));
+		Add<BillingProvider>("BillingProvider", canvas);
+		Add<DriftwoodIsland.Logic.ShopManager>("ShopManager", canvas);
+		Add<DriftwoodIsland.Logic.MissingManager>("MissingManager", canvas);
+
+		var view = Add<CardPackView>("CardPackView", canvas, false);
+		Button("CardPackButton", shop, view.Show);
+		Set(view, "cardAnimationDelay", 0.5f);
+		Set(view, "cardPanelDelay", 0.5f);
+		view.buyContainer = Add("BuyContainer", view.transform).transform as RectTransform;
+		view.buyText = Text("BuyText", Button("BuyButton", view.buyContainer, view.OnBuyClick).transform);
+		view.packContainer = Add("PackContainer", view.transform).transform as RectTransform;
+		view.buyImage = Image("BuyImage", view.transform, "icon_buy");
+		view.okImage = Image("OkImage", view.transform, "icon_ok");
+		Button("CloseButton", view.transform, view.Hide);
+		view.panel = Add<DriftwoodIsland.CardPackAnimation>("Panel", view.transform);
+		var images = new Image[3];
+		var corners = new Image[3];
+		for (int i = 0; i < 3; i++)
+		{
+			images[i] = Image("Card" + i, view.panel.transform, null);
+			corners[i] = Image("Corner" + i, images[i].transform, null);
+		}
+		Set(view.panel, "images", images);
+		Set(view.panel, "corners", corners);
+		foreach (string rarity in new[] { "Epic", "Rare", "Common" })
+			Set(view.panel, "sprite" + rarity, new Sprite { name = "corner_" + rarity.ToLower() });
+		foreach (string kind in new[] { "Woodpecker", "Rooster", "Kiwi", "Pigeon", "Essence" })
+			Set(view.panel, "sprite" + kind, new Sprite { name = "card_" + kind.ToLower() });
+
+		var missing = Add<DriftwoodIsland.MissingView>("MissingView", canvas);
+		Set(missing, "text", Text("MissingText", missing.transform));
+		Button("BuyGemsButton", missing.transform, missing.OnBuyClick);
+		Button("CloseMissingButton", missing.transform, missing.Hide);
 	}
 
 	/// <summary>Prints the game state that no object on screen shows.</summary>
@@ -89,6 +135,13 @@ static class Scene
 		b.targetGraphic = b.gameObject.AddComponent<Image>();
 		b.onClick.AddListener(() => onClick());
 		return b;
+	}
+
+	static Image Image(string name, Transform parent, string sprite)
+	{
+		Image image = Add<Image>(name, parent);
+		if (sprite != null) image.sprite = new Sprite { name = sprite };
+		return image;
 	}
 
 	static void Set(object target, string field, object value) { Serializer.Set(target, field, value); }

@@ -84,6 +84,7 @@ public class DataTests
 		ShopView shop = go.AddComponent<ShopView>();
 		TextMeshProUGUI gems = go.AddComponent<TextMeshProUGUI>();
 		Serializer.Set(shop, "gemsText", gems);
+		Serializer.Set(shop, "cardsText", go.AddComponent<TextMeshProUGUI>());
 		Serializer.Set(game, "shopView", shop);
 		Game.IsReady = false;
 
