@@ -18,6 +18,7 @@ static class Scene
 		canvas.SetActive(false);
 		BuildGame(canvas.transform);
 		BuildAds(canvas.transform);
+		BuildEvents(canvas.transform);
 		canvas.SetActive(true);
 	}
 
@@ -37,9 +38,48 @@ static class Scene
 		Button("TestVideoButton", canvas, ads.ShowTestVideo);
 	}
 
+	/// <summary>The four event banners, the Winter and Christmas info buttons and their reward dialogs (hidden).</summary>
+	static void BuildEvents(Transform canvas)
+	{
+		var game = Find("Game", false).GetComponent<DriftwoodIsland.Game>();
+		Set(game, "halloweenTimer", Banner<HalloweenTimer>("HalloweenBanner", canvas));
+		Set(game, "valentinesTimer", Banner<ValentinesTimer>("ValentinesBanner", canvas));
+		WinterTimer winter = Banner<WinterTimer>("WinterBanner", canvas);
+		Set(winter, "info", Button("WinterInfo", winter.transform, winter.ShowInfo).image);
+		Set(game, "winterTimer", winter);
+		ChristmasTimer christmas = Banner<ChristmasTimer>("ChristmasBanner", canvas);
+		Set(christmas, "info", Button("ChristmasInfo", christmas.transform, christmas.ShowInfo).image);
+		Set(game, "christmasTimer", christmas);
+		Set(game, "winterRewardView", RewardView<WinterRewardView>("WinterRewardView", canvas, "Winter rewards"));
+		Set(game, "christmasRewardView", RewardView<ChristmasRewardView>("ChristmasRewardView", canvas, "Christmas rewards"));
+	}
+
+	static T Banner<T>(string name, Transform canvas) where T : Component
+	{
+		T banner = Add<T>(name, canvas);
+		Set(banner, "textDescription", Text("Description", banner.transform));
+		Set(banner, "textTime", Text("Time", banner.transform));
+		Image bar = Add<Image>("Bar", Add("BarHolder", banner.transform).transform);
+		bar.rectTransform.anchorMin = Vector2.zero;
+		bar.rectTransform.anchorMax = Vector2.one;
+		Set(banner, "bar", bar);
+		return banner;
+	}
+
+	static T RewardView<T>(string name, Transform canvas, string title) where T : DriftwoodIsland.DialogView
+	{
+		T view = Add<T>(name, canvas, false);
+		Text("Title", view.transform, title);
+		Set(view, "textTime", Text("Time", view.transform));
+		Button(name + "Close", view.transform, view.Hide);
+		return view;
+	}
+
 	/// <summary>Prints the game state that no object on screen shows.</summary>
 	public static void ShowState()
 	{
+		Console.WriteLine("Flavor: " + (DriftwoodIsland.Data.Collection.Flavor ?? "none") + ", camp dressed for: " + (CampView.LiveEvent ?? "none")
+			+ ", ambient_overtrack_halloween " + (AudioController.IsPlaying("ambient_overtrack_halloween") ? "playing" : "stopped"));
 	}
 
 	public static IEnumerable<Transform> Roots() { return roots.Where(r => r != null).Select(r => r.transform); }

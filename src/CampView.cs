@@ -5,8 +5,20 @@ using UnityEngine;
 /// </summary>
 public class CampView : MonoBehaviour
 {
+	/// <summary>
+	/// The tag of the live event the camp is dressed for; null for none.
+	/// </summary>
+	public static string LiveEvent { get; private set; }
+
 	public static void SetLiveEvent(string tag, bool active)
 	{
-		throw new System.NotImplementedException();
+		if (active)
+		{
+			LiveEvent = tag;
+		}
+		else if (LiveEvent == tag)
+		{
+			LiveEvent = null;
+		}
 	}
 }

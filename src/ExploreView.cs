@@ -6,8 +6,13 @@ using UnityEngine;
 /// </summary>
 public class ExploreView : MonoBehaviour
 {
+	/// <summary>
+	/// The live event the map was last dressed for.
+	/// </summary>
+	public static LiveEventTrigger LiveEvent { get; private set; }
+
 	public static void SetLiveEvent(LiveEventTrigger trigger)
 	{
-		throw new System.NotImplementedException();
+		LiveEvent = trigger;
 	}
 }

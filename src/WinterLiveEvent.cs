@@ -27,24 +27,45 @@ public class WinterLiveEvent : LiveEventTrigger
 
 	#region Update Functions
 
+	protected override void UpdateState()
+	{
+		base.UpdateState();
+
+		// Its locations are open only while Active.
+		Blacklist(locations, !IsActive());
+	}
+
+	/// <summary>
+	/// The banner shows once that location is fully discovered.
+	/// </summary>
 	public bool DisplayCondition()
 	{
-		throw new System.NotImplementedException();
+		return IsDiscovered(displayAfterLocationId);
 	}
 
 	public override bool HasConditions()
 	{
-		throw new System.NotImplementedException();
+		return IsDiscovered(conditionLocationId);
 	}
 
 	public string GetConditionsText()
 	{
-		throw new System.NotImplementedException();
+		return string.Format(Localization.Get("ui_conditions_explored_location"), Collection.GetObject<Explore>(conditionLocationId).DescriptionInfo.Title);
 	}
 
+	/// <summary>
+	/// Complete once that location exists and is no longer sealed.
+	/// </summary>
 	public override bool IsComplete()
 	{
-		throw new System.NotImplementedException();
+		Explore completeLocation = Collection.GetObject<Explore>(completeLocationId);
+		return completeLocation != null && !completeLocation.IsSealed();
+	}
+
+	private bool IsDiscovered(string id)
+	{
+		Explore location = Collection.GetObject<Explore>(id);
+		return location != null && location.Discover.Amount.IsFull();
 	}
 
 	#endregion

@@ -1,4 +1,7 @@
 using DriftwoodIsland;
+using DriftwoodIsland.Data;
+using TMPro;
+using UnityEngine;
 
 /// <summary>
 /// Dialog that shows the rewards of the Winter event.
@@ -7,6 +10,9 @@ public class WinterRewardView : DialogView
 {
 	public static WinterRewardView instance;
 
+	[SerializeField]
+	private TextMeshProUGUI textTime;
+
 	protected override void Awake()
 	{
 		base.Awake();
@@ -14,8 +20,12 @@ public class WinterRewardView : DialogView
 		instance = this;
 	}
 
+	/// <summary>
+	/// Opens the dialog with the time the event has left.
+	/// </summary>
 	public void Show(WinterLiveEvent liveEvent)
 	{
-		throw new System.NotImplementedException();
+		textTime.text = string.Format("{0} {1}", Localization.Get(LocalizationKeys.ui_event_ends), (liveEvent.LiveEvent.End - Hourglass.ProjectedNow).ToString(false, true));
+		Show();
 	}
 }

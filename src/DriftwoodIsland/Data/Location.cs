@@ -11,6 +11,11 @@ namespace DriftwoodIsland.Data
 
 		public List<Story> Stories { get; set; } = new List<Story>();
 
+		/// <summary>
+		/// Hidden from the map, such as a live event's location while the event is not on.
+		/// </summary>
+		public bool Blacklisted { get; set; }
+
 		public void AddStory(Story story)
 		{
 			Stories.Add(story);

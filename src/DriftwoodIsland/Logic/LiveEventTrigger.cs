@@ -24,6 +24,10 @@ namespace DriftwoodIsland.Logic
 			{
 				return liveEvent;
 			}
+			set
+			{
+				liveEvent = value;
+			}
 		}
 
 		public bool IsActive()
@@ -31,9 +35,33 @@ namespace DriftwoodIsland.Logic
 			return liveEvent.State == LiveEventState.Active;
 		}
 
+		/// <summary>
+		/// Brings the event up to the game clock: OnReset, then UpdateState; entering Active calls
+		/// OnEventActive and leaving it OnEventEnded. True when the state changed.
+		/// </summary>
+		public bool UpdateEvent()
+		{
+			OnReset();
+			LiveEventState previous = liveEvent.State;
+			UpdateState();
+			if (liveEvent.State == previous)
+			{
+				return false;
+			}
+
+			if (liveEvent.State == LiveEventState.Active)
+			{
+				OnEventActive();
+			}
+			else if (previous == LiveEventState.Active)
+			{
+				OnEventEnded();
+			}
+			return true;
+		}
+
 		protected virtual void OnReset()
 		{
-			throw new System.NotImplementedException();
 		}
 
 		/// <summary>
@@ -41,40 +69,62 @@ namespace DriftwoodIsland.Logic
 		/// </summary>
 		protected virtual void UpdateState()
 		{
-			throw new System.NotImplementedException();
+			DateTime now = Hourglass.ProjectedNow;
+			if (!HasConditions())
+			{
+				liveEvent.State = LiveEventState.Inactive;
+			}
+			else if (now < liveEvent.Start)
+			{
+				liveEvent.State = LiveEventState.Available;
+			}
+			else if (now < liveEvent.End)
+			{
+				liveEvent.State = LiveEventState.Active;
+			}
+			else
+			{
+				liveEvent.State = LiveEventState.Expired;
+			}
 		}
 
 		public virtual void OnEventActive()
 		{
-			throw new System.NotImplementedException();
 		}
 
 		public virtual void OnEventEnded()
 		{
-			throw new System.NotImplementedException();
 		}
 
 		public virtual bool HasConditions()
 		{
-			throw new System.NotImplementedException();
+			return true;
 		}
 
 		public virtual bool IsComplete()
 		{
-			throw new System.NotImplementedException();
+			return false;
 		}
 
 		public virtual bool HasFogOfWar()
 		{
-			throw new System.NotImplementedException();
+			return false;
 		}
 
 		/// <summary>
-		/// Hides (true) or shows (false) those locations.
+		/// Hides (true) or shows (false) those locations; a null list changes nothing.
 		/// </summary>
 		protected void Blacklist(List<string> ids, bool hide)
 		{
-			throw new System.NotImplementedException();
+			if (ids == null)
+			{
+				return;
+			}
+
+			foreach (string id in ids)
+			{
+				Collection.GetObject<Location>(id).Blacklisted = hide;
+			}
 		}
 	}
 }

@@ -7,9 +7,12 @@ namespace DriftwoodIsland.Logic
 	/// </summary>
 	public static class Work
 	{
+		/// <summary>
+		/// Stops the work at that location, so it is no longer occupied.
+		/// </summary>
 		public static void Cancel(Location location)
 		{
-			throw new System.NotImplementedException();
+			((Explore)location).Occupied = false;
 		}
 	}
 }
