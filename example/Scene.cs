@@ -20,6 +20,7 @@ static class Scene
 		BuildAds(canvas.transform);
 		BuildCastle(canvas.transform);
 		BuildShop(canvas.transform);
+		BuildValuePacks(canvas.transform);
 		canvas.SetActive(true);
 		// The missing dialog is saved open so it wakes (MissingView.instance), then starts closed.
 		Find("MissingView", false).SetActive(false);
@@ -111,6 +112,58 @@ static class Scene
 		Set(missing, "text", Text("MissingText", missing.transform));
 		Button("BuyGemsButton", missing.transform, missing.OnBuyClick);
 		Button("CloseMissingButton", missing.transform, missing.Hide);
+	}
+
+	/// <summary>
+	/// The value pack button (icon, bubble, time, counter badge), the pack dialog (title, buy button with
+	/// its two sprites, price and discount texts, ribbon, countdown, container), the offer dialog with
+	/// its three item views, its open and close buttons, and the manager with its content template.
+	/// </summary>
+	static void BuildValuePacks(Transform canvas)
+	{
+		var button = Add<ValuePackButton>("ValuePackButton", canvas);
+		Set(button, "button", Button("ValuePackIcon", button.transform, button.OnClick));
+		var bubble = Add("Bubble", button.transform).transform;
+		Set(button, "bubble", bubble);
+		Set(button, "bubbleText", Text("BubbleText", bubble));
+		Set(button, "time", Add("Time", button.transform).transform);
+		var counter = Add<DriftwoodIsland.CounterView>("Counter", button.transform, false);
+		Set(counter, "text", Text("Count", counter.transform));
+		Set(button, "counterView", counter);
+
+		var view = Add<DriftwoodIsland.ValuePackView>("ValuePackView", canvas, false);
+		Set(view, "packNameText", Text("Title", view.transform));
+		Set(view, "buyButton", Button("BuyPackButton", view.transform, view.OnBuyClick));
+		Set(view, "buttonDiscountPrice", new Sprite { name = "button_discount" });
+		Set(view, "buttonFullPrice", new Sprite { name = "button_full" });
+		Set(view, "buyButtonText", Text("Price", view.transform));
+		Set(view, "buyButtonOffText", Text("Discount", view.transform));
+		Set(view, "ribbon", Add("Ribbon", view.transform).transform);
+		Set(view, "timeLeft", Text("TimeLeft", view.transform));
+		Set(view, "_container", Add("Container", view.transform).transform);
+
+		var offers = Add<ValueOfferView>("ValueOfferView", canvas, false);
+		Set(offers, "standardView", Offer<DriftwoodIsland.StandardOfferItemView>("StandardOffer", offers.transform));
+		Set(offers, "dailyPackView", Offer<DriftwoodIsland.StandardOfferItemView>("DailyPackOffer", offers.transform));
+		Set(offers, "dailyRewardView", Offer<DriftwoodIsland.DailyRewardItemView>("DailyRewardOffer", offers.transform));
+		Button("CloseOffersButton", offers.transform, offers.Hide);
+
+		var manager = Add<DriftwoodIsland.Logic.ValuePackManager>("ValuePackManager", canvas);
+		Set(manager, "button", button);
+		Set(manager, "view", view);
+		Set(manager, "offerView", offers);
+		var content = Add<DriftwoodIsland.ValuePackContent>("ValuePackContent", manager.transform, false);
+		((RectTransform)content.transform).sizeDelta = new Vector2(600, 400);
+		Set(content, "items", Text("Items", content.transform));
+		Set(manager, "content", content);
+		Button("ValueOffersButton", canvas, manager.ShowOffers);
+	}
+
+	static T Offer<T>(string name, Transform parent) where T : Component
+	{
+		T offer = Add<T>(name, parent);
+		Set(offer, "text", Text(name + "Text", offer.transform));
+		return offer;
 	}
 
 	/// <summary>Prints the game state that no object on screen shows.</summary>

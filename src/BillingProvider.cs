@@ -64,6 +64,7 @@ public class BillingProvider : MonoBehaviour, IStoreListener
             sku = node.GetAttribute("sku"),
             title = node.GetAttribute("title"),
             gems = int.Parse(node.GetAttribute("gems")),
+            discount = float.Parse(node.GetAttribute("discount"), System.Globalization.CultureInfo.InvariantCulture),
             price = float.Parse(node.GetAttribute("price"), System.Globalization.CultureInfo.InvariantCulture),
             product = new Product(node.GetAttribute("sku"))
          });

@@ -51,6 +51,14 @@ public class ValuePackButton : MonoBehaviour {
 	}
 	
 	/// <summary>
+	/// Shows the bubble (which UpdateContent hides) with its text; the bubble loop scales it.
+	/// </summary>
+	public void ShowBubble (string text) {
+		bubbleText.text = text;
+		bubble.gameObject.SetActive(true);
+	}
+	
+	/// <summary>
 	/// Every 3 seconds it shows the icon after the current one, wrapping at the end. Example: with
 	/// 3 icons and index 2 shown, (2+1+3)%3 gives 0. If the shown sprite is no longer in the list,
 	/// it restarts at 0. With an empty list it waits and changes nothing.

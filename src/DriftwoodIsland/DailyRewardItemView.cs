@@ -1,13 +1,17 @@
 using DriftwoodIsland.Data;
+using TMPro;
 using UnityEngine;
 
 namespace DriftwoodIsland
 {
 	/// <summary>
-	/// The daily reward in the offer dialog.
+	/// The daily reward in the offer dialog: its title and items in a text.
 	/// </summary>
 	public class DailyRewardItemView : MonoBehaviour
 	{
+		[SerializeField]
+		private TextMeshProUGUI text;
+
 		private DailyReward data;
 
 		public DailyReward Data
@@ -18,13 +22,15 @@ namespace DriftwoodIsland
 			}
 			set
 			{
-				throw new System.NotImplementedException();
+				data = value;
+				text.text = string.Format("{0}: {1}", data.Title, data.Items);
 			}
 		}
 
 		public void Clear()
 		{
-			throw new System.NotImplementedException();
+			data = null;
+			text.text = string.Empty;
 		}
 	}
 }

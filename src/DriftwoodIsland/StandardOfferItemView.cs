@@ -1,13 +1,17 @@
 using DriftwoodIsland.Data;
+using TMPro;
 using UnityEngine;
 
 namespace DriftwoodIsland
 {
 	/// <summary>
-	/// One pack offer in the offer dialog.
+	/// One pack offer in the offer dialog: its title, items and price in a text.
 	/// </summary>
 	public class StandardOfferItemView : MonoBehaviour
 	{
+		[SerializeField]
+		private TextMeshProUGUI text;
+
 		private ValuePackData data;
 
 		public ValuePackData Data
@@ -18,13 +22,15 @@ namespace DriftwoodIsland
 			}
 			set
 			{
-				throw new System.NotImplementedException();
+				data = value;
+				text.text = string.Format("{0}: {1} for {2}", data.BundleTitle, data.Items, data.Price);
 			}
 		}
 
 		public void Clear()
 		{
-			throw new System.NotImplementedException();
+			data = null;
+			text.text = string.Empty;
 		}
 	}
 }

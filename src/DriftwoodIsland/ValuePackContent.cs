@@ -1,4 +1,6 @@
+using DG.Tweening;
 using DriftwoodIsland.Data;
+using TMPro;
 using UnityEngine;
 
 namespace DriftwoodIsland
@@ -8,16 +10,28 @@ namespace DriftwoodIsland
 	/// </summary>
 	public class ValuePackContent : MonoBehaviour
 	{
+		[SerializeField]
+		private TextMeshProUGUI items;
+
 		public ValuePackData RawData { get; private set; }
 
+		/// <summary>
+		/// Shows the pack's items; a content made from an inactive template shows itself.
+		/// </summary>
 		public void UpdateContent(ValuePackData data)
 		{
-			throw new System.NotImplementedException();
+			RawData = data;
+			items.text = data.Items;
+			gameObject.SetActive(true);
 		}
 
+		/// <summary>
+		/// The items pop in again, from nothing.
+		/// </summary>
 		public void StartBuyAnimation(Person person)
 		{
-			throw new System.NotImplementedException();
+			items.transform.localScale = Vector3.zero;
+			items.transform.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutBack);
 		}
 	}
 }

@@ -8,5 +8,8 @@ namespace DriftwoodIsland.Data
 	[Serializable]
 	public class DailyReward
 	{
+		public string Title { get; set; }
+
+		public string Items { get; set; }
 	}
 }

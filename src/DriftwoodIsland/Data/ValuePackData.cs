@@ -24,6 +24,16 @@ namespace DriftwoodIsland.Data
 
 		public string BundleTitle { get; set; }
 
+		/// <summary>
+		/// The sku of its product in settings.xml &lt;products&gt;.
+		/// </summary>
+		public string Sku { get; set; }
+
+		/// <summary>
+		/// The items the pack gives, as shown.
+		/// </summary>
+		public string Items { get; set; }
+
 		public ValuePackUseType UseType { get; set; }
 
 		public Settings settings = new Settings();
