@@ -678,7 +678,7 @@ public class GrindChallenge
 
 					ProcessChoiceRetries(list);
 
-					foreach (XmlNode children in list)
+					foreach (XmlNode children in story.SelectNodes("./choice"))
 					{
 						StoryChoice choice = choiceHandler.Create(node, children, origin);
 						choice.AddContent("branch", branch);
