@@ -18,6 +18,7 @@ static class Scene
 		canvas.SetActive(false);
 		BuildGame(canvas.transform);
 		BuildAds(canvas.transform);
+		BuildStory(canvas.transform);
 		canvas.SetActive(true);
 	}
 
@@ -35,6 +36,26 @@ static class Scene
 	{
 		AdsManager ads = Add<AdsManager>("AdsManager", canvas);
 		Button("TestVideoButton", canvas, ads.ShowTestVideo);
+	}
+
+	/// <summary>The pirate event at the pirate cove; the story view with its text and choice buttons; the cove's button opens its story.</summary>
+	static void BuildStory(Transform canvas)
+	{
+		var pirates = Add<PirateManager>("Pirates", canvas);
+		Set(pirates, "location", "location_pirate_cove");
+		Set(pirates, "numberOfTries", 3);
+		var view = Add<DriftwoodIsland.StoryView>("Story", canvas);
+		Set(view, "text", Text("StoryText", view.transform));
+		var choices = new List<Button>();
+		for (int i = 0; i < 3; i++)
+		{
+			int index = i;
+			choices.Add(Button("choice" + (i + 1), view.transform, () => view.Choose(index)));
+			choices[i].gameObject.AddComponent<TextMeshProUGUI>();
+			choices[i].gameObject.SetActive(false);
+		}
+		Set(view, "choices", choices);
+		Button("PirateCove", canvas, () => view.Open("location_pirate_cove"));
 	}
 
 	/// <summary>Prints the game state that no object on screen shows.</summary>

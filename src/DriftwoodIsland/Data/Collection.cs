@@ -188,6 +188,16 @@ namespace DriftwoodIsland.Data
 		}
 
 		/// <summary>
+		/// The story of that id; null when there is none.
+		/// </summary>
+		public static Story GetStory(string id)
+		{
+			Story story;
+			stories.TryGetValue(id, out story);
+			return story;
+		}
+
+		/// <summary>
 		/// The sprite named by the key (IconType.Id).
 		/// </summary>
 		public static Sprite GetIcon<T>(T key, IconType type)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DriftwoodIsland.Logic;
 
 namespace DriftwoodIsland.Data
 {
@@ -13,6 +14,11 @@ namespace DriftwoodIsland.Data
 		/// The story's XML from its recipe.
 		/// </summary>
 		public string Content { get; set; }
+
+		/// <summary>
+		/// The writer that tells the story, for a story made by a writer; null for one read from its Content.
+		/// </summary>
+		public StoryWriter Writer { get; set; }
 
 		public Location Location { get; set; }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DriftwoodIsland.Logic;
 
 namespace DriftwoodIsland.Data
 {
@@ -11,6 +12,8 @@ namespace DriftwoodIsland.Data
 		public class Look
 		{
 			public ChoiceType Type { get; set; }
+
+			public string Text { get; set; }
 		}
 
 		public ChoiceType type;
@@ -18,6 +21,21 @@ namespace DriftwoodIsland.Data
 		public Look look = new Look();
 
 		public Dictionary<string, object> content = new Dictionary<string, object>();
+
+		/// <summary>
+		/// The handler that made the choice and raises it when picked.
+		/// </summary>
+		public ChoiceHandler handler;
+
+		/// <summary>
+		/// What picking the choice costs; null when free.
+		/// </summary>
+		public ItemModifier cost;
+
+		/// <summary>
+		/// Whether picking the choice plays a rewarded video first.
+		/// </summary>
+		public bool ad;
 
 		public void AddContent(string key, object value)
 		{
@@ -30,11 +48,17 @@ namespace DriftwoodIsland.Data
 		}
 
 		/// <summary>
-		/// The meta of that name that the choice carries, or null.
+		/// The attributes of the meta of that name that the choice carries (such as "id"), or null.
 		/// </summary>
 		public object GetMeta(string name)
 		{
-			throw new System.NotImplementedException();
+			object metas;
+			object meta = null;
+			if (content.TryGetValue("meta", out metas))
+			{
+				((Dictionary<string, object>)metas).TryGetValue(name, out meta);
+			}
+			return meta;
 		}
 	}
 }

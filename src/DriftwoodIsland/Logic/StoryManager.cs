@@ -38,12 +38,19 @@ namespace DriftwoodIsland.Logic
 		/// </summary>
 		public static Story CreateStory(string id, StoryWriter writer, Location location, List<Person> people, float progress, bool interrupt)
 		{
-			throw new System.NotImplementedException();
+			Story story = new Story { Id = id, Writer = writer, Location = location, People = people, Progress = progress };
+			location.AddStory(story);
+			Collection.AddStory(id, story);
+			return story;
 		}
 
+		/// <summary>
+		/// Drops the story of that id from its location and the stories.
+		/// </summary>
 		public static void DestroyStory(string id)
 		{
-			throw new System.NotImplementedException();
+			Collection.GetStory(id)?.Location.RemoveStory(id);
+			Collection.RemoveStory(id);
 		}
 	}
 }

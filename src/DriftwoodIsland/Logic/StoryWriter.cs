@@ -13,34 +13,42 @@ namespace DriftwoodIsland.Logic
 
 		public bool IsStarted { get; private set; }
 
+		/// <summary>
+		/// The last page written to its end; null before the first and after the story ends.
+		/// </summary>
+		public StoryPage Page { get; private set; }
+
+		private StoryPage page;
+
 		public void StartStory()
 		{
-			throw new System.NotImplementedException();
+			IsStarted = true;
 		}
 
 		public void EndStory()
 		{
-			throw new System.NotImplementedException();
+			IsStarted = false;
+			Page = null;
 		}
 
 		public StoryBlock CreateDescription(XmlNode node)
 		{
-			throw new System.NotImplementedException();
+			return new StoryBlock { hasText = true, text = StoryPart.Text(node) };
 		}
 
 		public void UsePage(StoryPage page)
 		{
-			throw new System.NotImplementedException();
+			this.page = page;
 		}
 
 		public void AddChoice(StoryChoice choice)
 		{
-			throw new System.NotImplementedException();
+			page.Choices.Add(choice);
 		}
 
 		public void EndPage()
 		{
-			throw new System.NotImplementedException();
+			Page = page;
 		}
 	}
 }

@@ -1,0 +1,180 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Xml;
+using DriftwoodIsland.Data;
+using DriftwoodIsland.Logic;
+using UnityEngine;
+using Xunit;
+
+public class GrindTests
+{
+	readonly Location cove;
+
+	public GrindTests()
+	{
+		PlayerLoop.Reset();
+		StoryManager.onChoice.RemoveAllListeners();
+		Collection.Load();
+		cove = Collection.GetObject<Location>("location_pirate_cove");
+	}
+
+	GrindChallenge Loaded(int seed)
+	{
+		GrindChallenge grind = new GrindChallenge(cove);
+		grind.Load(new GrindPartData { seed = seed, numberOfTries = 3, position = -1 });
+		return grind;
+	}
+
+	StoryWriter Writer { get { return cove.Stories.First((s) => s.Writer != null).Writer; } }
+
+	StoryPage Page { get { return Writer.Page; } }
+
+	void Pick(int index) { Page.Choices[index].handler.Choose(Page.Choices[index]); }
+
+	void PickOpen() { Pick(Page.Choices.FindIndex((c) => !c.HasFlag(ChoiceType.Disabled))); }
+
+	static GrindBranch Tree(GrindChallenge grind) { return (GrindBranch)typeof(GrindChallenge).GetField("tree", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(grind); }
+
+	static IEnumerable<GrindBranch> All(GrindBranch b) { return new[] { b }.Concat((b.children ?? new List<GrindBranch>()).SelectMany(All)); }
+
+	string Shape(int seed) { return string.Join("|", All(Tree(Loaded(seed))).Select((b) => b.node.OuterXml + b.isCorrect)); }
+
+	[Fact]
+	public void SameSeedBuildsTheSameTreeAndCorrectLeaves()
+	{
+		Assert.Equal(Shape(7), Shape(7));
+		Assert.NotEqual(Shape(7), Shape(8));
+		List<GrindBranch> leaves = All(Tree(Loaded(7))).Where((b) => b.children == null).ToList();
+		Assert.Equal(3, leaves.Count((l) => l.isCorrect));
+		Assert.All(leaves, (l) => Assert.Equal(l.isCorrect, l.node.OuterXml.Contains("id=\"correct\"")));
+	}
+
+	[Fact]
+	public void MatureFillsListsIntoLocalizedTexts()
+	{
+		Loaded(3).TriggerStory(cove, null);
+
+		Assert.Matches("^(Pete|Anne) shows you a torn map. Where do you search\\?$", Page.Blocks.Single().text);
+		Assert.All(Page.Choices, (c) => Assert.Matches("^Search the (cave|palms|wreck)$", c.look.Text));
+		Assert.Equal(2, Page.Choices.Select((c) => c.look.Text).Distinct().Count());
+	}
+
+	[Fact]
+	public void RetryReturnsToTheRootAndTheVisitedChildIsDisabled()
+	{
+		GrindChallenge grind = Loaded(4);
+		grind.TriggerStory(cove, null);
+		List<GrindBranch> places = Tree(grind).children;
+		int a = places.FindIndex((c) => c.children.Any((l) => !l.isCorrect));
+		int b = places[a].children.FindIndex((l) => !l.isCorrect);
+		Pick(a);
+		Pick(b);
+
+		Assert.Equal(new[] { "Try again", "Rest" }, Page.Choices.Select((c) => c.look.Text));
+		Assert.Null(Page.Choices[0].cost);
+		Pick(0);
+		Assert.Contains("torn map", Page.Blocks[0].text);
+		Assert.Equal(1, grind._data.retryCount);
+		Pick(a);
+		Assert.Equal(new[] { b }, Enumerable.Range(0, Page.Choices.Count).Where((i) => Page.Choices[i].HasFlag(ChoiceType.Disabled)));
+	}
+
+	[Fact]
+	public void RetriesChangeCosts()
+	{
+		GrindChallenge grind = Loaded(1);
+		XmlNode cost = Collection.Factory.CreateXmlDocument("<choice><cost><itemModifier current=\"-10\"/></cost></choice>").DocumentElement;
+		XmlNode ad = Collection.Factory.CreateXmlDocument("<choice><ad/></choice>").DocumentElement;
+		XmlNode free = cost.CloneNode(true);
+
+		Assert.False(grind.ModifyChoice(ad));
+		Assert.True(grind.ModifyChoice(free));
+		Assert.Null(free.SelectSingleNode("cost"));
+		grind._data.retryCount = 2;
+		Assert.True(grind.ModifyChoice(ad));
+		Assert.True(grind.ModifyChoice(cost));
+		Assert.Equal("-10.0", cost.SelectSingleNode("cost/itemModifier/@current").Value);
+		grind._data.retryCount = 3;
+		grind.ModifyChoice(cost);
+		Assert.Equal("-40.0", cost.SelectSingleNode("cost/itemModifier/@current").Value);
+	}
+
+	[Fact]
+	public void NodePositionIsSavedLeafFirstAndLoadedFromTheEnd()
+	{
+		GrindChallenge grind = Loaded(1);
+		XmlDocument doc = Collection.Factory.CreateXmlDocument("<choice><story><description/><story><b/></story></story></choice>");
+		GrindBranch branch = new GrindBranch { node = doc.DocumentElement };
+		XmlNode inner = doc.SelectSingleNode("//story/story");
+		List<int> position = new List<int> { 1, 0 };
+
+		Assert.Equal(new[] { 0, 1 }, grind.SaveNodePosition(branch, inner.FirstChild));
+		Assert.Empty(grind.SaveNodePosition(branch, inner.ParentNode));
+		Assert.Same(inner, grind.LoadNodePosition(branch, position));
+		Assert.Empty(position);
+		Assert.Same(branch.node, grind.LoadNodePosition(branch, position));
+	}
+
+	PirateManager Pirates(PirateData data)
+	{
+		GameObject go = new GameObject("Pirates");
+		go.SetActive(false);
+		PirateManager pirates = go.AddComponent<PirateManager>();
+		Serializer.Set(pirates, "location", "location_pirate_cove");
+		Serializer.Set(pirates, "numberOfTries", 3);
+		pirates.data = data;
+		go.SetActive(true);
+		pirates.StartGrind();
+		return pirates;
+	}
+
+	[Fact]
+	public void SavedProgressLoadsAndContinuesWhereItWas()
+	{
+		GrindChallenge grind = Loaded(5);
+		grind.TriggerStory(cove, null);
+		Pick(0);
+		Pick(0);
+		Pick(Page.Choices.Count - 1);
+		grind.Save();
+		Writer.onRequestContent.Invoke();
+		Pick(1);
+		GrindPartData saved = grind.Save();
+		List<int> visited = saved.visited.ToList();
+		string text = Page.Blocks[0].text;
+
+		Pirates(new PirateData { grind = saved });
+
+		Assert.Equal(1, visited.Sum());
+		Assert.Equal(1, saved.position);
+		Assert.Equal(text, Page.Blocks[0].text);
+		Assert.Equal(visited, saved.visited);
+	}
+
+	[Fact]
+	public void EnoughCorrectEndingsPlaceTheEndingStoryWhoseChoiceCompletes()
+	{
+		PirateManager pirates = Pirates(new PirateData());
+		int found = 0;
+
+		for (int leaf = 0; leaf < 6 && Collection.GetStory("story_pirate_grind_ending") == null; leaf++)
+		{
+			Writer.onRequestContent.Invoke();
+			PickOpen();
+			PickOpen();
+			if (Page.Choices[0].look.Text == "Take it")
+			{
+				Assert.Contains(found++ + " of 3", Page.Blocks[0].text);
+			}
+			Pick(Page.Choices.Count - 1);
+		}
+		Story ending = cove.Stories.Last();
+		StoryPage page = StoryPart.Interpret(Collection.Factory.CreateXmlDocument(ending.Content).DocumentElement, new StoryWriter(), new ChoiceHandler(), cove);
+		page.Choices[0].handler.Choose(page.Choices[0]);
+
+		Assert.Equal(3, found);
+		Assert.Equal("story_pirate_grind_ending", ending.Id);
+		Assert.Equal(1, pirates.data.challengeIndex);
+	}
+}
