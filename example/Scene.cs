@@ -22,6 +22,7 @@ static class Scene
 		BuildShop(canvas.transform);
 		BuildEvents(canvas.transform);
 		BuildValuePacks(canvas.transform);
+		BuildStory(canvas.transform);
 		canvas.SetActive(true);
 		// The dialogs are saved open so they wake (their instance is set), then start closed.
 		foreach (string dialog in new[] { "MissingView", "WinterRewardView", "ChristmasRewardView" }) Find(dialog, false).SetActive(false);
@@ -202,6 +203,26 @@ static class Scene
 		T offer = Add<T>(name, parent);
 		Set(offer, "text", Text(name + "Text", offer.transform));
 		return offer;
+	}
+
+	/// <summary>The pirate event at the pirate cove; the story view with its text and choice buttons; the cove's button opens its story.</summary>
+	static void BuildStory(Transform canvas)
+	{
+		var pirates = Add<PirateManager>("Pirates", canvas);
+		Set(pirates, "location", "location_pirate_cove");
+		Set(pirates, "numberOfTries", 3);
+		var view = Add<DriftwoodIsland.StoryView>("Story", canvas);
+		Set(view, "text", Text("StoryText", view.transform));
+		var choices = new List<Button>();
+		for (int i = 0; i < 3; i++)
+		{
+			int index = i;
+			choices.Add(Button("choice" + (i + 1), view.transform, () => view.Choose(index)));
+			choices[i].gameObject.AddComponent<TextMeshProUGUI>();
+			choices[i].gameObject.SetActive(false);
+		}
+		Set(view, "choices", choices);
+		Button("PirateCove", canvas, () => view.Open("location_pirate_cove"));
 	}
 
 	/// <summary>Prints the game state that no object on screen shows.</summary>
