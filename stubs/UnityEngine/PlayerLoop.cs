@@ -52,7 +52,8 @@ namespace UnityEngine
 			if (!first)
 			{
 				if (Time.frameCount <= waitFrame) return;
-				if (wait is WaitForSeconds && Time.time < resumeAt) return;
+				// A tenth of a millisecond of slack absorbs the float sum of the frame steps.
+				if (wait is WaitForSeconds && Time.time < resumeAt - 0.0001f) return;
 				if (wait is CustomYieldInstruction && ((CustomYieldInstruction)wait).keepWaiting) return;
 				if (wait is Coroutine && !((Coroutine)wait).done) return;
 			}
