@@ -65,7 +65,7 @@ static class Program
 	static void Show(Transform t, int depth)
 	{
 		GameObject go = t.gameObject;
-		if (!go.activeSelf || go.hideFlags != HideFlags.None) return;
+		if (!go.activeSelf) return;
 		string line = new string(' ', depth * 2) + go.name;
 		foreach (Component c in go.GetComponents<Component>())
 		{

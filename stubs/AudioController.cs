@@ -7,7 +7,6 @@ public static class AudioController
 {
 	internal static readonly HashSet<string> playing = new HashSet<string>();
 	static AudioObject music;
-	static bool muted;
 
 	public static AudioObject Play(string id) { playing.Add(id); return new AudioObject(id); }
 	public static bool IsPlaying(string id) { return playing.Contains(id); }
@@ -30,7 +29,6 @@ public static class AudioController
 
 	public static void MuteSound(bool mute)
 	{
-		muted = mute;
 		Debug.Log(mute ? "Sound muted" : "Sound unmuted");
 	}
 }

@@ -169,7 +169,6 @@ namespace DG.Tweening
 			{
 				tweens.Clear();
 				var go = new GameObject("[DOTween]");
-				go.hideFlags = HideFlags.HideAndDontSave;
 				UnityEngine.Object.DontDestroyOnLoad(go);
 				runner = go.AddComponent<DOTweenRunner>();
 			}

@@ -63,7 +63,6 @@ public class IronSource
 		if (runner == null)
 		{
 			var go = new GameObject("[IronSource]");
-			go.hideFlags = HideFlags.HideAndDontSave;
 			UnityEngine.Object.DontDestroyOnLoad(go);
 			runner = go.AddComponent<IronSourceRunner>();
 		}

@@ -5,7 +5,6 @@ namespace UnityEngine.Purchasing
 	public class Product
 	{
 		public readonly string id;
-		public string title, priceText;
 		public Product(string id) { this.id = id; }
 	}
 
@@ -15,9 +14,9 @@ namespace UnityEngine.Purchasing
 		public PurchaseEventArgs(Product purchasedProduct) { this.purchasedProduct = purchasedProduct; }
 	}
 
-	public enum PurchaseFailureReason { PaymentDeclined, UserCancelled }
+	public enum PurchaseFailureReason { PaymentDeclined }
 
-	public enum PurchaseProcessingResult { Complete, Pending }
+	public enum PurchaseProcessingResult { Complete }
 
 	public interface IStoreListener
 	{

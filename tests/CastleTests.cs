@@ -18,7 +18,6 @@ public class CastleTests
 	public CastleTests()
 	{
 		PlayerLoop.Reset();
-		Resources.UnloadUnusedAssets();
 		DamselManager.onStageChange.RemoveAllListeners();
 		DamselManager.onStateChange.RemoveAllListeners();
 		var root = new GameObject("Canvas");

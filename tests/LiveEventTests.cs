@@ -53,21 +53,21 @@ public class LiveEventTests
 			if (e is WinterLiveEvent || e is ChristmasLiveEvent) Serializer.Set(banner, "info", new GameObject("Info").AddComponent<Image>());
 
 			Dates(e, -1, 3);
-			go.SendMessage("SetData", e);
+			banner.GetType().GetMethod("SetData").Invoke(banner, new object[] { e });
 			Assert.Equal(("Ends in", "3h", 0.75f), (description.text, time.text, bar.rectTransform.anchorMax.x));
 
 			Dates(e, 48, 72);
-			go.SendMessage("SetData", e);
+			banner.GetType().GetMethod("SetData").Invoke(banner, new object[] { e });
 			Assert.Equal(("Starts in", "2d", 1f), (description.text, time.text, bar.rectTransform.anchorMax.x));
 
 			Explore(e is HalloweenLiveEvent ? "explore_meadow" : "explore_cavern").Discover.Amount.RawCurrent = 0;
 			e.UpdateEvent();
-			go.SendMessage("SetData", e);
+			banner.GetType().GetMethod("SetData").Invoke(banner, new object[] { e });
 			Assert.Equal(e is HalloweenLiveEvent ? "Explore Meadow to unlock" : "Explore Cavern to unlock", description.text);
 			Assert.Equal((true, false), (go.activeSelf, holder.activeSelf));
 
 			Explore("explore_spring_of_life").Sealed = Collection.GetObject<Person>("person_titus_bone").Sealed = false;
-			go.SendMessage("SetData", e);
+			banner.GetType().GetMethod("SetData").Invoke(banner, new object[] { e });
 			Assert.False(go.activeSelf);
 		}
 	}

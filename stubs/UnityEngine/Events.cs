@@ -12,7 +12,6 @@ namespace UnityEngine.Events
 		readonly List<UnityAction> calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) { calls.Add(call); }
 		public void RemoveListener(UnityAction call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
 	}
 
@@ -30,7 +29,6 @@ namespace UnityEngine.Events
 		readonly List<UnityAction<T0, T1>> calls = new List<UnityAction<T0, T1>>();
 		public void AddListener(UnityAction<T0, T1> call) { calls.Add(call); }
 		public void RemoveListener(UnityAction<T0, T1> call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> call in calls.ToArray()) call(arg0, arg1); }
 	}
 }

@@ -8,13 +8,10 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideAndDontSave = 61 }
-
 	public class Object
 	{
 		string _name;
 		public virtual string name { get { return _name; } set { _name = value; } }
-		public HideFlags hideFlags;
 		internal bool destroyed;
 
 		// Unity's "fake null": a destroyed object compares equal to null.
@@ -111,14 +108,13 @@ namespace UnityEngine
 		// Scene objects take part in the player loop; prefab assets loaded from Resources don't.
 		internal bool inScene;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
 
 		internal GameObject(string name, bool inScene)
 		{
 			this.name = name;
 			this.inScene = inScene;
-			scene.Add(this);
+			if (inScene) scene.Add(this);
 			var t = new RectTransform();
 			t.gameObject = this;
 			components.Add(t);
@@ -154,13 +150,14 @@ namespace UnityEngine
 		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
 		/// <summary>
-		/// Calls the method on every MonoBehaviour of this object that has it. A string argument is
-		/// parsed to the parameter's type, so a host can pass what it reads.
+		/// Calls the method on every MonoBehaviour of this object that has it; an inactive object gets
+		/// no message, as in Unity. A string argument is parsed to the parameter's type, so a host can
+		/// pass what it reads.
 		/// </summary>
 		public void SendMessage(string methodName, object value = null)
 		{
 			bool received = false;
-			foreach (Component c in components.ToArray())
+			foreach (Component c in activeInHierarchy ? components.ToArray() : new Component[0])
 			{
 				MethodInfo m = Lifecycle.Find(c.GetType(), methodName, value == null ? 0 : 1);
 				if (m == null) continue;
@@ -200,9 +197,7 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		bool _enabled = true;
 		internal bool awoken, live;
-		public bool enabled { get { return _enabled; } set { _enabled = value; Lifecycle.Refresh(gameObject); } }
 		internal override void ResetState() { awoken = live = false; }
 
 		internal override void Disable()
@@ -245,13 +240,6 @@ namespace UnityEngine
 			return co;
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine == null) return;
-			routine.done = true;
-			coroutines.Remove(routine);
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine co in coroutines) co.done = true;
@@ -264,9 +252,8 @@ namespace UnityEngine
 		Transform _parent;
 		internal readonly List<Transform> children = new List<Transform>();
 		public Vector3 localScale = Vector3.one;
-		public Vector3 localPosition;
 
-		public Transform parent { get { return _parent; } set { SetParent(value); } }
+		public Transform parent { get { return _parent; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 
@@ -308,7 +295,6 @@ namespace UnityEngine
 			anchoredPosition = from.anchoredPosition;
 			sizeDelta = from.sizeDelta;
 			localScale = from.localScale;
-			localPosition = from.localPosition;
 		}
 	}
 }

@@ -187,12 +187,12 @@ namespace UnityEngine
 					b.awoken = true;
 					Call(new[] { b }, "Awake");
 				}
-				if (go.activeInHierarchy && b.enabled && !b.live && b.awoken)
+				if (go.activeInHierarchy && !b.live && b.awoken)
 				{
 					b.live = true;
 					Call(new[] { b }, "OnEnable");
 				}
-				else if ((!go.activeInHierarchy || !b.enabled) && b.live)
+				else if (!go.activeInHierarchy && b.live)
 				{
 					b.Disable();
 				}
