@@ -162,6 +162,10 @@ public class ValuePackTests
 		view.Show();
 		Assert.Equal(new[] { "Bundle: 500 gems for $4.99", "Daily: x for $1", "Reward: y" }, texts.ConvertAll(t => t.text));
 
+		// A view without new data does not keep the previous offer.
+		view.UpdateContent(Pack(true, 60), null, null);
+		Assert.Equal(new[] { "Bundle: 500 gems for $4.99", "", "" }, texts.ConvertAll(t => t.text));
+
 		view.Hide();
 		PlayerLoop.Run(1);
 		Assert.All(texts, t => Assert.Equal("", t.text));

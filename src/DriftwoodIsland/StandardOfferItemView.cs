@@ -23,7 +23,11 @@ namespace DriftwoodIsland
 			set
 			{
 				data = value;
-				text.text = string.Format("{0}: {1} for {2}", data.BundleTitle, data.Items, data.Price);
+				// No offer (null) leaves the text as it is.
+				if (data != null)
+				{
+					text.text = string.Format("{0}: {1} for {2}", data.BundleTitle, data.Items, data.Price);
+				}
 			}
 		}
 
