@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 public class CastleTests
 {
@@ -22,11 +23,11 @@ public class CastleTests
 		DamselManager.onStateChange.RemoveAllListeners();
 		var root = new GameObject("Canvas");
 		root.SetActive(false);
-		manager = Add("DamselManager", root).AddComponent<DamselManager>();
-		view = Add("DamselIsle", root).AddComponent<DamselIsleView>();
+		manager = Add<DamselManager>("DamselManager", root.transform);
+		view = Add<DamselIsleView>("DamselIsle", root.transform);
 		castle = Piece("base", view.gameObject);
 		for (int i = 1; i <= 7; i++) pieces.Add(Piece("piece" + i, view.gameObject));
-		cover = Add("Cover", view.gameObject).AddComponent<Image>();
+		cover = Add<Image>("Cover", view);
 		audio = view.gameObject.AddComponent<AudioSource>();
 		Serializer.Set(view, "CastleImage", castle);
 		Serializer.Set(view, "castleChunks", pieces.Select(p => p.GetComponent<CastleChunk>()).ToList());
@@ -38,16 +39,9 @@ public class CastleTests
 		root.SetActive(true);
 	}
 
-	static GameObject Add(string name, GameObject parent)
-	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go;
-	}
-
 	static Image Piece(string name, GameObject parent)
 	{
-		Image image = Add(name, parent).AddComponent<Image>();
+		Image image = Add<Image>(name, parent.transform);
 		image.sprite = new Sprite { name = name + "_before" };
 		CastleChunk chunk = image.gameObject.AddComponent<CastleChunk>();
 		Serializer.Set(chunk, "BeforeReplace", image.sprite);

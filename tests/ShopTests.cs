@@ -7,18 +7,12 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 public class ShopTests
 {
 	GameObject root;
 	TextMeshProUGUI gemsText, missingText;
-
-	static T Add<T>(string name, Transform parent) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent);
-		return go.AddComponent<T>();
-	}
 
 	static Image[] Images(Transform parent, int count)
 	{

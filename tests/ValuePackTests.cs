@@ -5,6 +5,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 public class ValuePackTests
 {
@@ -12,13 +13,6 @@ public class ValuePackTests
 	GameObject ribbon;
 	Button buy;
 	Sprite discountSprite = new Sprite(), fullSprite = new Sprite();
-
-	static T Add<T>(string name, Component parent = null) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent?.transform);
-		return go.AddComponent<T>();
-	}
 
 	static T Set<T>(Component owner, string field, T value)
 	{
