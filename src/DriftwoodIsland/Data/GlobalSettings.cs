@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Globalization;
 using System.Xml;
 using UnityEngine;
@@ -24,23 +23,13 @@ namespace DriftwoodIsland.Data
 		{
 			get
 			{
-				if (document == null)
-				{
-					XmlDocument loaded = new XmlDocument();
-					loaded.LoadXml(Resources.Load<TextAsset>("settings").text);
-					document = loaded;
-				}
-				return document;
+				return document ?? (document = Collection.Factory.CreateXmlDocument(Resources.Load<TextAsset>("settings").text));
 			}
 		}
 
 		public static float GetValue(Category category)
 		{
 			XmlNode node = Document.DocumentElement.SelectSingleNode(string.Format("value[@key='{0}']", category));
-			if (node == null)
-			{
-				throw new KeyNotFoundException(string.Format("settings.xml has no value {0}", category));
-			}
 			return float.Parse(node.InnerText.Trim(), CultureInfo.InvariantCulture);
 		}
 	}

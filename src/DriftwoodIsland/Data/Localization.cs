@@ -44,15 +44,7 @@ namespace DriftwoodIsland.Data
 			byKey = new Dictionary<string, string>();
 			byId = new Dictionary<int, string>();
 
-			TextAsset asset = Resources.Load<TextAsset>("localization");
-			if (asset == null)
-			{
-				Debug.LogWarning("localization.xml is missing");
-				return;
-			}
-
-			XmlDocument document = new XmlDocument();
-			document.LoadXml(asset.text);
+			XmlDocument document = Collection.Factory.CreateXmlDocument(Resources.Load<TextAsset>("localization").text);
 			foreach (XmlNode node in document.SelectNodes("/localization/string"))
 			{
 				XmlAttribute key = node.Attributes["key"];
