@@ -116,7 +116,7 @@ static class Scene
 		Button("CloseMissingButton", missing.transform, missing.Hide);
 	}
 
-	/// <summary>The four event banners, the Winter and Christmas info buttons and their reward dialogs (hidden).</summary>
+	/// <summary>The four event banners, the Winter and Christmas info buttons and their reward dialogs (hidden; the Christmas one with its two socks).</summary>
 	static void BuildEvents(Transform canvas)
 	{
 		var game = Find("Game", false).GetComponent<DriftwoodIsland.Game>();
@@ -129,7 +129,12 @@ static class Scene
 		Set(christmas, "info", Button("ChristmasInfo", christmas.transform, christmas.ShowInfo).image);
 		Set(game, "christmasTimer", christmas);
 		RewardView<WinterRewardView>("WinterRewardView", canvas, "Winter rewards");
-		RewardView<ChristmasRewardView>("ChristmasRewardView", canvas, "Christmas rewards");
+		var christmasView = RewardView<ChristmasRewardView>("ChristmasRewardView", canvas, "Christmas rewards");
+		var socks = Add<DriftwoodIsland.CardPackXmasAnimation>("Socks", christmasView.transform);
+		Image[] sockImages = { Image("Sock0", socks.transform, null), Image("Sock1", socks.transform, null) };
+		Set(socks, "images", sockImages);
+		Set(socks, "texts", new[] { Text("SockAmount0", sockImages[0].transform), Text("SockAmount1", sockImages[1].transform) });
+		Set(christmasView, "rewards", socks);
 	}
 
 	static T Banner<T>(string name, Transform canvas) where T : Component

@@ -6,4 +6,10 @@ using System;
 [Serializable]
 public class ChristmasLiveEvent : SeasonalLiveEvent
 {
+	/// <summary>
+	/// How many normal and golden socks the event rewards; the reward view shows them.
+	/// </summary>
+	public int normalSocks;
+
+	public int goldenSocks;
 }

@@ -136,22 +136,36 @@ public class ShopTests
 	public void ChristmasRevealShowsSockIconsAndAmounts()
 	{
 		PlayerLoop.Reset();
-		CardPackXmasAnimation panel = new GameObject("Xmas").AddComponent<CardPackXmasAnimation>();
+		Collection.Load();
+		Collection.GetObject<Explore>("explore_palms").Discover.Amount.RawCurrent = 1;
+		var e = new ChristmasLiveEvent { conditionLocationId = "explore_palms", displayAfterLocationId = "explore_palms", completeLocationId = "explore_spring_of_life", normalSocks = 3, goldenSocks = 1 };
+		e.LiveEvent = new LiveEvent { Start = Hourglass.ProjectedNow.AddHours(-1), End = Hourglass.ProjectedNow.AddHours(3) };
+		e.UpdateEvent();
+		ChristmasTimer banner = Add<ChristmasTimer>("Banner");
+		foreach (string text in new[] { "textDescription", "textTime" }) Serializer.Set(banner, text, Add<TextMeshProUGUI>(text, banner));
+		Serializer.Set(banner, "bar", Add<Image>("Bar", Add<Image>("Holder", banner)));
+		Serializer.Set(banner, "info", Add<Image>("Info", banner));
+		ChristmasRewardView view = Add<ChristmasRewardView>("View");
+		Serializer.Set(view, "textTime", Add<TextMeshProUGUI>("Time", view));
+		CardPackXmasAnimation panel = Add<CardPackXmasAnimation>("Xmas", view);
+		Serializer.Set(view, "rewards", panel);
 		Image[] images = Images(panel.transform, 2);
 		var texts = new[] { Add<TextMeshProUGUI>("T0", panel.transform), Add<TextMeshProUGUI>("T1", panel.transform) };
 		Serializer.Set(panel, "images", images);
 		Serializer.Set(panel, "texts", texts);
+		banner.SetData(e);
 
-		panel.SetReward(new List<StoryRewardItem>
+		// Shown again after the dialog is closed and reopened.
+		for (int i = 0; i < 2; i++)
 		{
-			new StoryRewardItem { Type = StoryRewardType.GoldenSock, Amount = 1 },
-			new StoryRewardItem { Type = StoryRewardType.NormalSock, Amount = 3 }
-		});
-
-		Assert.Equal("icons_sockb_2", images[0].overrideSprite.name);
-		Assert.Equal("icons_sockb", images[1].overrideSprite.name);
-		Assert.Equal(new Vector2(1, 1), images[1].rectTransform.sizeDelta);
-		Assert.Equal("1", texts[0].text);
-		Assert.Equal("3", texts[1].text);
+			view.Hide();
+			banner.ShowInfo();
+			Assert.True(view.gameObject.activeSelf);
+			Assert.Equal("icons_sockb", images[0].overrideSprite.name);
+			Assert.Equal("icons_sockb_2", images[1].overrideSprite.name);
+			Assert.Equal(new Vector2(1, 1), images[1].rectTransform.sizeDelta);
+			Assert.Equal("3", texts[0].text);
+			Assert.Equal("1", texts[1].text);
+		}
 	}
 }
