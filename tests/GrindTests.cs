@@ -2,8 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Xml;
+using DriftwoodIsland;
 using DriftwoodIsland.Data;
 using DriftwoodIsland.Logic;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -84,7 +86,7 @@ public class GrindTests
 	public void RetriesChangeCosts()
 	{
 		GrindChallenge grind = Loaded(1);
-		XmlNode cost = Collection.Factory.CreateXmlDocument("<choice><cost><itemModifier current=\"-10\"/></cost></choice>").DocumentElement;
+		XmlNode cost = Collection.Factory.CreateXmlDocument("<choice><title>Try again</title><cost><itemModifier id=\"resource_gem\" current=\"-10\"/></cost></choice>").DocumentElement;
 		XmlNode ad = Collection.Factory.CreateXmlDocument("<choice><ad/></choice>").DocumentElement;
 		XmlNode free = cost.CloneNode(true);
 
@@ -95,9 +97,21 @@ public class GrindTests
 		Assert.True(grind.ModifyChoice(ad));
 		Assert.True(grind.ModifyChoice(cost));
 		Assert.Equal("-10.0", cost.SelectSingleNode("cost/itemModifier/@current").Value);
+		// Picking a paid retry lowers the gems that the shop shows.
+		Game.ShopView = TestScene.Add<ShopView>("Shop");
+		TestScene.Add<ShopManager>("ShopManager");
+		TextMeshProUGUI gems = TestScene.Add<TextMeshProUGUI>("Gems");
+		Serializer.Set(Game.ShopView, "gemsText", gems);
+		Serializer.Set(Game.ShopView, "cardsText", TestScene.Add<TextMeshProUGUI>("Cards"));
+		Collection.GetObject<Resource>("resource_gem").Amount.RawCurrent = 100;
+		ChoiceHandler handler = new ChoiceHandler();
+		handler.Choose(handler.Create(null, cost, cove));
+		Assert.Equal("90 gems", gems.text);
 		grind._data.retryCount = 3;
 		grind.ModifyChoice(cost);
 		Assert.Equal("-40.0", cost.SelectSingleNode("cost/itemModifier/@current").Value);
+		handler.Choose(handler.Create(null, cost, cove));
+		Assert.Equal("50 gems", gems.text);
 	}
 
 	[Fact]

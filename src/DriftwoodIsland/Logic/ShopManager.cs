@@ -46,7 +46,8 @@ namespace DriftwoodIsland.Logic
 		}
 
 		/// <summary>
-		/// Applies the change when the player can pay; the reason and id are sent to analytics.
+		/// Applies the change when the player can pay and the shop shows it; the reason and id are
+		/// sent to analytics.
 		/// </summary>
 		public bool TryToPay(Modifier price, string reason, string id)
 		{
@@ -57,6 +58,7 @@ namespace DriftwoodIsland.Logic
 			ItemModifier modifier = (ItemModifier)price;
 			((Resource)modifier.Item).Amount.RawCurrent += modifier.Current;
 			AnalyticsManager.SendEvent("spend", new Dictionary<string, object> { { "reason", reason }, { "id", id }, { "item", modifier.Item.Id }, { "change", modifier.Current } });
+			Game.ShopView.Refresh();
 			return true;
 		}
 	}
