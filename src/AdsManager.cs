@@ -31,7 +31,7 @@ public class AdsManager : MonoBehaviour
          if (!Application.RequestAdvertisingIdentifierAsync(
             (string advertisingId, bool trackingEnabled, string error) =>
             {
-               _instance.InitInternal(advertisingId);
+               _instance.InitInternal(string.IsNullOrEmpty(advertisingId) ? SystemInfo.deviceUniqueIdentifier : advertisingId);
             }
          ))
          {
@@ -46,6 +46,7 @@ public class AdsManager : MonoBehaviour
  
    private string _context;
    private string _reward;
+   private bool _rewarded;
    
    private void InitInternal(string uid)
    {
@@ -153,6 +154,7 @@ public class AdsManager : MonoBehaviour
    void RewardedVideoInitFailEvent(IronSourceError error)
    {
       Debug.LogWarning("Init rewarded video error ");
+      StartCoroutine(DelayedVideoCallback(false));
    }
  
    void VideoAvailabilityChangedEvent(bool available)
@@ -190,12 +192,14 @@ public class AdsManager : MonoBehaviour
       AudioController.MuteSound(false);
       AudioObject music = AudioController.GetCurrentMusic();
       if (music != null && music.IsPaused(true)) music.Play(0f);
-      // The callback passes true on close even when no rewarded event arrived.
-      StartCoroutine(DelayedVideoCallback(true));
+      // The callback passes true only when the rewarded event arrived before the close.
+      StartCoroutine(DelayedVideoCallback(_rewarded));
+      _rewarded = false;
    }
  
    void RewardedVideoAdRewardedEvent(IronSourcePlacement PLACEMENT)
    {
+      _rewarded = true;
       try
       {
          var con = SocialManager.GetConnection<KongregateConnection>();

@@ -142,7 +142,7 @@ public class CastleChunk : MonoBehaviour {
                     hueControl = 0.0f;
                     // Parabola through 1 at c = 0, amplitude at c = a and back to 1 at c = 2a;
                     // e.g. amplitude 5 and durationI 0.5 gives 5 at c = 0.25.
-                    diffuseControl = ( ( (1.0f - b) / ( 2 * a * a) ) * (c * c ) ) + ( ((b - 1.0f) / a) * c ) + 1.0f;
+                    diffuseControl = ( ( (1.0f - b) / ( a * a) ) * (c * c ) ) + ( ((2 * (b - 1.0f)) / a) * c ) + 1.0f;
 
                     // The picture swaps only once, at the glow peak, where the brightness hides
                     // the change.

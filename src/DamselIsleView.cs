@@ -88,8 +88,9 @@ public class DamselIsleView : MonoBehaviour {
     public void Init (int stage) {
         rectTransform = transform as RectTransform;
         Refresh();
-        // Listeners are added on every call, so calling Init more than once makes SetStage and
-        // OnStateChange run more than once per event.
+        // Removed first, so calling Init again does not add the listeners twice.
+        DamselManager.onStageChange.RemoveListener(SetStage);
+        DamselManager.onStateChange.RemoveListener(OnStateChange);
         DamselManager.onStageChange.AddListener(SetStage);
         DamselManager.onStateChange.AddListener(OnStateChange);
         markedForNew = false;
@@ -128,6 +129,11 @@ public class DamselIsleView : MonoBehaviour {
 
         }
 
+    }
+
+    private void OnDestroy() {
+        DamselManager.onStageChange.RemoveListener(SetStage);
+        DamselManager.onStateChange.RemoveListener(OnStateChange);
     }
 
     private void Refresh() {
@@ -263,6 +269,15 @@ public class DamselIsleView : MonoBehaviour {
                             break;
 
                         }
+                        // Stage 1 within the jump reveals the castle base, as above.
+                        if ((currentStage + i - 1) < 0) {
+
+                            castleCover.gameObject.SetActive(false);
+                            CastleImage.GetComponent<CastleChunk>().OnShowStart(1, rainbowDuration, glowDuration, amplitude, rainbowCycles, audioSource, castleMaterial);
+                            DamselManager.instance.CastleWasShown();
+                            continue;
+
+                        }
                         castleChunks[currentStage + i - 1].OnShowStart(currentStage + i - 1, rainbowDuration, glowDuration, amplitude, rainbowCycles, audioSource, castleMaterial);
 
                     }
@@ -360,8 +375,8 @@ public class DamselIsleView : MonoBehaviour {
 
     public IEnumerator AnimatePortal () {
 
-        // One portal per stage gained, placed at the entries for those stages.
-        int delta = nextStage - currentStage;
+        // One portal per stage gained, placed at the entries for those stages; a debug step makes one.
+        int delta = useDebugStage ? 1 : nextStage - currentStage;
         int currentTmp = currentStage;
         // Stops before any portal is made when CloudAnimation is missing from Resources.
         GameObject cloudPrefab = Resources.Load<GameObject>("CloudAnimation");

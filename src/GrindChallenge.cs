@@ -83,6 +83,10 @@ public class GrindChallenge
 		{
 			_data.seed = UnityEngine.Random.Range(0, int.MaxValue - 1);
 		}
+		else
+		{
+			_data.seed = seed;
+		}
 		_data.numberOfTries = numberOfTries;
 		_data.tier = tier;
 
@@ -283,9 +287,8 @@ public class GrindChallenge
 		// Inverts a power curve N = A * NN^B. For tier 0 with N = 3: NN = (3 / 2.8005548)^(1 /
 		// -0.97061443), about 0.93.
 		float NN = Mathf.Pow(N / A, 1f / B);
-		// The cast binds to NN before multiplying, so any NN below 1 gives 0 here and the clamp
-		// decides the count.
-		int COUNT = (int)NN * leafs.Count;
+		// NN is the share of leaves that are correct.
+		int COUNT = (int)(NN * leafs.Count);
 		// At least the tier target and at most all leaves but one are correct, so at least one
 		// wrong ending exists. If leaves are fewer than target + 1, Clamp returns the upper bound.
 		COUNT = Mathf.Clamp(COUNT, (int)GetTargetNumByTier(tier + 1), leafs.Count - 1);
@@ -695,11 +698,12 @@ public class GrindChallenge
 
 					writer.UsePage(page);
 
-					// Can remove children from the tree itself when ModifyChoice returns false, so
-					// they are gone from later saves.
-					ProcessChoiceRetries(branch.children);
+					// Works on a copy, so children that ModifyChoice turns down are left off this page
+					// but stay in the tree and its saves.
+					List<GrindBranch> shown = new List<GrindBranch>(branch.children);
+					ProcessChoiceRetries(shown);
 
-					foreach (GrindBranch children in branch.children)
+					foreach (GrindBranch children in shown)
 					{
 						StoryChoice choice = choiceHandler.Create(node, children.node, origin);
 						if (children.isVisited)

@@ -392,6 +392,11 @@ public class HalloweenLiveEvent : LiveEventTrigger
 				ExploreView.SetLiveEvent(this);
 				CampView.SetLiveEvent(TAG, false);
 				Blacklist(locations, true);
+
+				if (AudioController.IsPlaying("ambient_overtrack_halloween"))
+				{
+					AudioController.Stop("ambient_overtrack_halloween");
+				}
 				break;
 
 			case LiveEventState.Available:
@@ -503,9 +508,8 @@ public class HalloweenLiveEvent : LiveEventTrigger
 			Explore location = Collection.GetObject<Explore>(id);
 			if (location != null)
 			{
-				// Work on an occupied location is cancelled only when the event is complete; every
-				// listed location is locked either way.
-				if (IsComplete() && location.IsOccupied())
+				// Work on an occupied location is cancelled before every listed location is locked.
+				if (location.IsOccupied())
 				{
 					Work.Cancel(location);
 				}

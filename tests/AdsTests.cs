@@ -86,6 +86,20 @@ public class AdsTests : IDisposable
 	}
 
 	[Fact]
+	public void VideoClosedBeforeTheRewardCallsBackFalse()
+	{
+		AdsManager ads = NewManager();
+		PlayerLoop.Run(0.5f);
+		var results = new List<bool>();
+
+		ads.ShowVideo("Shop", "gems", r => results.Add(r));
+		ads.gameObject.SendMessage("RewardedVideoAdClosedEvent");
+		PlayerLoop.Run(1);
+
+		Assert.Equal(new[] { false }, results);
+	}
+
+	[Fact]
 	public void SecondManagerNeverStartsTheNetwork()
 	{
 		AdsManager first = NewManager();

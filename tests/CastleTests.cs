@@ -109,6 +109,22 @@ public class CastleTests
 	}
 
 	[Fact]
+	public void AJumpFromStageZeroRevealsTheBaseAndThePiecesUpToIt()
+	{
+		PlayerLoop.Step();
+		manager.SetStage(3);
+		view.AnimateNext();
+		PlayerLoop.Run(4f);
+
+		Assert.Equal(3, view.currentStage);
+		Assert.False(cover.gameObject.activeSelf);
+		Assert.True(castle.gameObject.activeSelf);
+		Assert.True(manager.ShownCastle());
+		Assert.Equal("piece1_after piece2_after - - - - -", Shown());
+		Assert.Equal(3, Portals().Count);
+	}
+
+	[Fact]
 	public void FinishedAndCompletedSwitchEveryPieceWaitingAndNoneResetThem()
 	{
 		PlayerLoop.Step();
@@ -151,6 +167,15 @@ public class CastleTests
 		Assert.False(castle.gameObject.activeSelf);
 		Assert.Same(material, pieces[0].material);
 		Assert.Equal(new[] { new Vector2(16f, 11f), new Vector2(-32f, -14f) }, Portals().Select(p => p.anchoredPosition));
+	}
+
+	[Fact]
+	public void ADebugStepRightAfterInitMakesOnePortal()
+	{
+		PlayerLoop.Step();
+		view.restart1 = true;
+		PlayerLoop.Run(2f);
+		Assert.Equal(new Vector2(16f, 11f), Portals().Single().anchoredPosition);
 	}
 
 	[Fact]

@@ -40,16 +40,39 @@ public class GrindTests
 
 	static IEnumerable<GrindBranch> All(GrindBranch b) { return new[] { b }.Concat((b.children ?? new List<GrindBranch>()).SelectMany(All)); }
 
-	string Shape(int seed) { return string.Join("|", All(Tree(Loaded(seed))).Select((b) => b.node.OuterXml + b.isCorrect)); }
+	string Shape(int seed) { return Shape(Loaded(seed)); }
+
+	static string Shape(GrindChallenge grind) { return string.Join("|", All(Tree(grind)).Select((b) => b.node.OuterXml + b.isCorrect)); }
 
 	[Fact]
 	public void SameSeedBuildsTheSameTreeAndCorrectLeaves()
 	{
 		Assert.Equal(Shape(7), Shape(7));
 		Assert.NotEqual(Shape(7), Shape(8));
+		GrindChallenge created = new GrindChallenge(cove);
+		created.templateIds.RemoveRange(1, 2);
+		created.Create(0, 3, 7);
+		Assert.Equal(Shape(7), Shape(created));
+		// The curve's share (about 0.93 of 5 leaves) sets the count, within the tier target and one wrong ending.
 		List<GrindBranch> leaves = All(Tree(Loaded(7))).Where((b) => b.children == null).ToList();
-		Assert.Equal(3, leaves.Count((l) => l.isCorrect));
+		Assert.Equal((5, 4), (leaves.Count, leaves.Count((l) => l.isCorrect)));
 		Assert.All(leaves, (l) => Assert.Equal(l.isCorrect, l.node.OuterXml.Contains("id=\"correct\"")));
+	}
+
+	[Fact]
+	public void ChildChoicesWithAnAdAreLeftOffThePageButStayInTheTree()
+	{
+		Recipe coin = Collection.CookBook.Recipes["template_pirate_grind_coin"];
+		Collection.CookBook.Recipes["template_ad"] = new Recipe { Id = "template_ad", Group = "template", Content = coin.Content.Replace("<choice><title", "<choice><ad /><title") };
+		GrindChallenge grind = new GrindChallenge(cove);
+		grind.templateIds[0] = "template_ad";
+		grind.Load(new GrindPartData { seed = 3, numberOfTries = 3, position = -1 });
+		int nodes = grind.Save().visited.Count;
+
+		grind.TriggerStory(cove, null);
+
+		Assert.Empty(Page.Choices);
+		Assert.Equal(nodes, grind.Save().visited.Count);
 	}
 
 	[Fact]

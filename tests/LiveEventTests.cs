@@ -121,12 +121,13 @@ public class LiveEventTests
 		e.UpdateEvent();
 		Assert.Equal(("Active halloween halloween False True 1", "story_halloween_intro"), (dress(), camp[0].Id));
 
+		graveyard.Occupied = true;
 		e.LiveEvent.End = Hourglass.ProjectedNow.AddMinutes(-1);
 		e.UpdateEvent();
 		Assert.Equal("Expired   True False 2", dress());
-		Assert.Equal(("story_halloween_fail", true), (camp[1].Id, graveyard.Locked));
+		Assert.Equal(("story_halloween_fail", true, false), (camp[1].Id, graveyard.Locked, graveyard.Occupied));
 
-		// A second run, now complete: work at the graveyard is cancelled and no story is told again.
+		// A second run, now complete: work at the graveyard is cancelled again and no story is told again.
 		Collection.GetObject<Person>("person_titus_bone").Sealed = false;
 		graveyard.Occupied = true;
 		e.LiveEvent.End = Hourglass.ProjectedNow.AddHours(1);
