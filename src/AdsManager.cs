@@ -8,7 +8,7 @@ public class AdsManager : MonoBehaviour
  
    protected GameObject _caller;
  
-   private bool _videoInited;
+   private bool _videoStarted;
    private static bool initRequest = false;
  
    void Start()
@@ -56,8 +56,7 @@ public class AdsManager : MonoBehaviour
       _uid = uid;
       IronSource.Agent.setUserId(_uid);
  
-      string appKey = null;
-      appKey = "YOUR_IRONSOURCE_APP_KEY";
+      string appKey = "YOUR_IRONSOURCE_APP_KEY";
  
       IronSource.Agent.shouldTrackNetworkState(true);
       IronSource.Agent.init(appKey, new string[] { IronSourceAdUnits.REWARDED_VIDEO });
@@ -71,8 +70,8 @@ public class AdsManager : MonoBehaviour
  
    void OnEnable()
    {
-      IronSourceEvents.onRewardedVideoAdStartedEvent += RewardedVideoInitSuccessEvent;
-      IronSourceEvents.onRewardedVideoAdShowFailedEvent += RewardedVideoInitFailEvent;
+      IronSourceEvents.onRewardedVideoAdStartedEvent += RewardedVideoAdStartedEvent;
+      IronSourceEvents.onRewardedVideoAdShowFailedEvent += RewardedVideoAdShowFailedEvent;
       // What we actually get on success.
       IronSourceEvents.onRewardedVideoAdRewardedEvent += RewardedVideoAdRewardedEvent;
       IronSourceEvents.onRewardedVideoAvailabilityChangedEvent += VideoAvailabilityChangedEvent;
@@ -85,8 +84,8 @@ public class AdsManager : MonoBehaviour
    /// </summary>
    void OnDisable()
    {
-      IronSourceEvents.onRewardedVideoAdStartedEvent -= RewardedVideoInitSuccessEvent;
-      IronSourceEvents.onRewardedVideoAdShowFailedEvent -= RewardedVideoInitFailEvent;
+      IronSourceEvents.onRewardedVideoAdStartedEvent -= RewardedVideoAdStartedEvent;
+      IronSourceEvents.onRewardedVideoAdShowFailedEvent -= RewardedVideoAdShowFailedEvent;
       IronSourceEvents.onRewardedVideoAdRewardedEvent -= RewardedVideoAdRewardedEvent;
       IronSourceEvents.onRewardedVideoAvailabilityChangedEvent -= VideoAvailabilityChangedEvent;
       IronSourceEvents.onRewardedVideoAdOpenedEvent -= RewardedVideoAdOpenedEvent;
@@ -98,7 +97,7 @@ public class AdsManager : MonoBehaviour
       get { return IronSource.Agent.isRewardedVideoAvailable(); }
    }
  
-   public void ShowVideo(string CONTEXT, string REWARD, System.Action<bool> callback)
+   public void ShowVideo(string context, string reward, System.Action<bool> callback)
    {
       // Only one callback is held; a new ShowVideo call replaces any callback that is still
       // pending.
@@ -113,8 +112,8 @@ public class AdsManager : MonoBehaviour
  
       // Context and reward are kept so the analytics events from the open and rewarded callbacks
       // can report this offer.
-      _context = CONTEXT;
-      _reward = REWARD;
+      _context = context;
+      _reward = reward;
  
       IronSource.Agent.setDynamicUserId(_uid);
       IronSource.Agent.showRewardedVideo();
@@ -146,12 +145,12 @@ public class AdsManager : MonoBehaviour
       IronSource.Agent.showRewardedVideo();
    }
  
-   void RewardedVideoInitSuccessEvent()
+   void RewardedVideoAdStartedEvent()
    {
-      _videoInited = true;
+      _videoStarted = true;
    }
  
-   void RewardedVideoInitFailEvent(IronSourceError error)
+   void RewardedVideoAdShowFailedEvent(IronSourceError error)
    {
       Debug.LogWarning("Init rewarded video error ");
       StartCoroutine(DelayedVideoCallback(false));
@@ -197,7 +196,7 @@ public class AdsManager : MonoBehaviour
       _rewarded = false;
    }
  
-   void RewardedVideoAdRewardedEvent(IronSourcePlacement PLACEMENT)
+   void RewardedVideoAdRewardedEvent(IronSourcePlacement placement)
    {
       _rewarded = true;
       try

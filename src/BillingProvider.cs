@@ -31,10 +31,10 @@ public class BillingProduct
    /// Builds an analytics payload for one purchase attempt; on failure the currency change is 0, so
    /// 500 gems are reported as 0.
    /// </summary>
-   public Dictionary<string, object> GetAnalyticsField(bool SUCCESS)
+   public Dictionary<string, object> GetAnalyticsField(bool success)
    {
       return new Dictionary<string, object>{
-            { "hard_currency_change", SUCCESS ? gems : 0 },
+            { "hard_currency_change", success ? gems : 0 },
             { "type", title },
             { "discount_percent", discount },
             { "context_of_offer", type }
