@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class CastleChunk : MonoBehaviour {
     
-    private Image Image;
+    private Image image;
 
     [SerializeField]
     private Sprite AfterReplace;
@@ -35,7 +35,7 @@ public class CastleChunk : MonoBehaviour {
 
     private void Awake () {
 
-        Image = GetComponent<Image>();
+        image = GetComponent<Image>();
 
     }
 
@@ -45,7 +45,7 @@ public class CastleChunk : MonoBehaviour {
     /// </summary>
     public void OnShowStart (int stage, float durationH, float durationI, float amplitude, float cycles, AudioSource audioSource, Material castleMaterial) {
 
-        if (Image == null) { Image = GetComponent<Image>(); }
+        if (image == null) { image = GetComponent<Image>(); }
 
         this.durationH = durationH;
         this.durationI = durationI;
@@ -53,7 +53,7 @@ public class CastleChunk : MonoBehaviour {
         this.cycles = cycles;
         this.audioSource = audioSource;
         this.castleMaterial = castleMaterial;
-        Image.material = castleMaterial;
+        image.material = castleMaterial;
         gameObject.SetActive(true);
         time = 0;
         animating = true;
@@ -62,21 +62,21 @@ public class CastleChunk : MonoBehaviour {
 
     public void Switch () {
 
-        // Image can still be null here if this is called before Awake has run, since the object
+        // image can still be null here if this is called before Awake has run, since the object
         // may be inactive.
-        if (Image == null) { Image = GetComponent<Image>(); }
+        if (image == null) { image = GetComponent<Image>(); }
 
         // Shows the finished picture with no animation and drops the material, so it renders with
         // the default UI material.
-        if (Image.sprite != AfterReplace) {
+        if (image.sprite != AfterReplace) {
 
-            Image.sprite = AfterReplace;
+            image.sprite = AfterReplace;
 
         }
 
-        if (Image.material != null) {
+        if (image.material != null) {
 
-            Image.material = null;
+            image.material = null;
 
         }
 
@@ -84,21 +84,21 @@ public class CastleChunk : MonoBehaviour {
 
     public void ResetChunk () {
 
-        if (Image == null) { Image = GetComponent<Image>(); }
+        if (image == null) { image = GetComponent<Image>(); }
 
-        if (Image.sprite != BeforeReplace) {
+        if (image.sprite != BeforeReplace) {
 
-            Image.sprite = BeforeReplace;
+            image.sprite = BeforeReplace;
 
         }
 
         // Restores the shared material and its neutral values, so the next animation starts from
         // diffuse 1 and hue 0.
-        if (Image.material != castleMaterial) {
+        if (image.material != castleMaterial) {
 
-            Image.material = castleMaterial;
-            Image.material.SetFloat("_DiffusePower", 1.0f);
-            Image.material.SetFloat("_HueControl", 0.0f);
+            image.material = castleMaterial;
+            image.material.SetFloat("_DiffusePower", 1.0f);
+            image.material.SetFloat("_HueControl", 0.0f);
             diffuseControl = 1.0f;
 
         }
@@ -149,7 +149,7 @@ public class CastleChunk : MonoBehaviour {
                     if (c > a && !isReplaced) {
 
                         isReplaced = true;
-                        Image.sprite = AfterReplace;
+                        image.sprite = AfterReplace;
                         audioSource.Play();
 
                     }
@@ -169,12 +169,12 @@ public class CastleChunk : MonoBehaviour {
 
     private void SetMaterial () {
 
-        if (Image == null) { Image = GetComponent<Image>(); }
+        if (image == null) { image = GetComponent<Image>(); }
 
-        if (Image.material != null) {
+        if (image.material != null) {
 
-            Image.material.SetFloat("_DiffusePower", diffuseControl);
-            Image.material.SetFloat("_HueControl", hueControl);
+            image.material.SetFloat("_DiffusePower", diffuseControl);
+            image.material.SetFloat("_HueControl", hueControl);
 
         }
 
@@ -182,7 +182,7 @@ public class CastleChunk : MonoBehaviour {
         // swapped sprite.
         if (!animating) {
 
-            Image.material = null;
+            image.material = null;
         }
 
     }

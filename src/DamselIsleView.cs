@@ -38,8 +38,8 @@ public class DamselIsleView : MonoBehaviour {
     [SerializeField] private AudioSource audioSource;
     [SerializeField] private Material castleMaterial;
 
-    private float wait1;
-    private float wait2;
+    private float portalDelay;
+    private float portalDuration;
 
     [SerializeField,Range(0,10)] public float amplitude = 5f;
     [SerializeField, Range (0, 5)] public float rainbowDuration = 1.0f;
@@ -98,7 +98,7 @@ public class DamselIsleView : MonoBehaviour {
         currentStage = stage;
         restart1 = false;
         debugStage = -1;
-        wait2 = 3f;
+        portalDuration = 3f;
         Reset();
         if (DamselManager.instance.ShownCastle() || DamselManager.instance.IsCompleted()) {
             if (castleCover.gameObject.activeSelf) {
@@ -389,8 +389,8 @@ public class DamselIsleView : MonoBehaviour {
 
         // Timed to match CastleChunk's sprite swap: pan, then hue phase, then half the glow,
         // started 0.5 s early; e.g. 1 + 1 + 0.25 - 0.5 = 1.75 s.
-        wait1 = waitForPan + rainbowDuration + (glowDuration / 2.0f) - 0.5f;
-        yield return new WaitForSeconds(wait1);
+        portalDelay = waitForPan + rainbowDuration + (glowDuration / 2.0f) - 0.5f;
+        yield return new WaitForSeconds(portalDelay);
 
         List<GameObject> portal = new List<GameObject>();
 
@@ -435,13 +435,13 @@ public class DamselIsleView : MonoBehaviour {
 
         for (int i = 0; i < portal.Count; i++) {
 
-            (portal[i].transform as RectTransform).localScale = new Vector3(scaleFactor[i], scaleFactor[i], 0);
+            portal[i].transform.localScale = new Vector3(scaleFactor[i], scaleFactor[i], 0);
             // Drawn last so the portals sit over the castle pieces.
             portal[i].transform.SetAsLastSibling();
         }
 
 
-        yield return new WaitForSeconds(wait2);
+        yield return new WaitForSeconds(portalDuration);
         portal = null;
 
         yield return null;
