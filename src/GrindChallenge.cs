@@ -288,14 +288,14 @@ public class GrindChallenge
 		// -0.97061443), about 0.93.
 		float NN = Mathf.Pow(N / A, 1f / B);
 		// NN is the share of leaves that are correct.
-		int COUNT = (int)(NN * leafs.Count);
+		int correctCount = (int)(NN * leafs.Count);
 		// At least the tier target and at most all leaves but one are correct, so at least one
 		// wrong ending exists. If leaves are fewer than target + 1, Clamp returns the upper bound.
-		COUNT = Mathf.Clamp(COUNT, (int)GetTargetNumByTier(tier + 1), leafs.Count - 1);
+		correctCount = Mathf.Clamp(correctCount, (int)GetTargetNumByTier(tier + 1), leafs.Count - 1);
 
 		for (int i = 0; i < leafs.Count; i++)
 		{
-			leafs[i].isCorrect = (i < COUNT);
+			leafs[i].isCorrect = (i < correctCount);
 			if (leafs[i].isCorrect)
 			{
 				leafs[i].node.AppendChild(correctTemplate.CloneNode(true));
@@ -542,8 +542,7 @@ public class GrindChallenge
 
 	private bool CalculateWin()
 	{
-		int COUNT = (int)GetTargetNumByTier(_data.tier + 1);
-		return CalculateVisited() >= COUNT;
+		return CalculateVisited() >= (int)GetTargetNumByTier(_data.tier + 1);
 	}
 
 	private int CalculateVisited()
@@ -681,9 +680,9 @@ public class GrindChallenge
 
 					ProcessChoiceRetries(list);
 
-					foreach (XmlNode children in story.SelectNodes("./choice"))
+					foreach (XmlNode choiceNode in story.SelectNodes("./choice"))
 					{
-						StoryChoice choice = choiceHandler.Create(node, children, origin);
+						StoryChoice choice = choiceHandler.Create(node, choiceNode, origin);
 						choice.AddContent("branch", branch);
 						writer.AddChoice(choice);
 					}
@@ -703,15 +702,15 @@ public class GrindChallenge
 					List<GrindBranch> shown = new List<GrindBranch>(branch.children);
 					ProcessChoiceRetries(shown);
 
-					foreach (GrindBranch children in shown)
+					foreach (GrindBranch child in shown)
 					{
-						StoryChoice choice = choiceHandler.Create(node, children.node, origin);
-						if (children.isVisited)
+						StoryChoice choice = choiceHandler.Create(node, child.node, origin);
+						if (child.isVisited)
 						{
 							// Visited children stay listed but cannot be picked.
 							choice.look.Type = choice.type = ChoiceType.Disabled;
 						}
-						choice.AddContent("branch", children);
+						choice.AddContent("branch", child);
 						writer.AddChoice(choice);
 					}
 
@@ -767,9 +766,8 @@ public class GrindChallenge
 			return;
 		}
 
-		int MAX_LENGTH = branchList.Count;
 		// Goes backwards so removing an item keeps the indexes still to visit valid.
-		for (int i = MAX_LENGTH - 1; i >= 0; i--)
+		for (int i = branchList.Count - 1; i >= 0; i--)
 		{
 			XmlNode nodeChoice = branchList[i].node;
 			if (!ModifyChoice(nodeChoice))
@@ -781,8 +779,7 @@ public class GrindChallenge
 
 	private void ProcessChoiceRetries(XmlNodeList nodeList)
 	{
-		int MAX_LENGTH = nodeList.Count;
-		for (int i = MAX_LENGTH - 1; i >= 0; i--)
+		for (int i = nodeList.Count - 1; i >= 0; i--)
 		{
 			XmlNode nodeChoice = nodeList.Item(i);
 			if (!ModifyChoice(nodeChoice))
@@ -804,15 +801,15 @@ public class GrindChallenge
 				object raw;
 				if (data.TryGetValue("meta", out raw))
 				{
-					object o2 = choice.GetMeta(GRIND_META);
-					if (o2 != null)
+					object meta = choice.GetMeta(GRIND_META);
+					if (meta != null)
 					{
-						Dictionary<string, object> casted = o2 as Dictionary<string, object>;
-						if (casted != null)
+						Dictionary<string, object> metaFields = meta as Dictionary<string, object>;
+						if (metaFields != null)
 						{
-							object raw2 = null;
-							casted.TryGetValue("id", out raw2);
-							switch (raw2 as string)
+							object rawId = null;
+							metaFields.TryGetValue("id", out rawId);
+							switch (rawId as string)
 							{
 								case "complete":
 									onComplete.Invoke(challengeType, true);
@@ -845,18 +842,18 @@ public class GrindChallenge
 				if (data.TryGetValue("branch", out rawBranch))
 				{
 					branch = rawBranch as GrindBranch;
-					object raw2;
-					if (data.TryGetValue("meta", out raw2))
+					object rawMeta;
+					if (data.TryGetValue("meta", out rawMeta))
 					{
-						object o2 = choice.GetMeta(GRIND_META);
-						if (o2 != null)
+						object meta = choice.GetMeta(GRIND_META);
+						if (meta != null)
 						{
-							Dictionary<string, object> casted = o2 as Dictionary<string, object>;
-							if (casted != null)
+							Dictionary<string, object> metaFields = meta as Dictionary<string, object>;
+							if (metaFields != null)
 							{
-								object raw3 = null;
-								casted.TryGetValue("id", out raw3);
-								switch (raw3 as string)
+								object rawId = null;
+								metaFields.TryGetValue("id", out rawId);
+								switch (rawId as string)
 								{
 									case "correct":
 										Select(branch, next, true);
@@ -922,8 +919,7 @@ public class GrindChallenge
 	{
 		// Restore from template
 		XmlDocument outDoc = LoadTemplate(template);
-		XmlNode validDialog = null;
-		validDialog = outDoc.SelectSingleNode("//ending/story");
+		XmlNode validDialog = outDoc.SelectSingleNode("//ending/story");
 		Recipe recipe = new Recipe();
 		recipe.Group = "story";
 		recipe.Content = Collection.Factory.CreateXmlString(validDialog);
