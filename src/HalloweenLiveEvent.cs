@@ -374,8 +374,6 @@ public class HalloweenLiveEvent : LiveEventTrigger
 	/// </summary>
 	protected override void UpdateState()
 	{
-		LiveEventState prevState = liveEvent.State;
-
 		base.UpdateState();
 
 		switch (liveEvent.State)
@@ -528,7 +526,7 @@ public class HalloweenLiveEvent : LiveEventTrigger
 		}
 	}
 
-    public bool HaveUn()
+    public bool HasPerson()
     {
 		Person TitusBone = Collection.GetObject<Person>(personId);
         return TitusBone != null && !TitusBone.IsSealed();
@@ -539,7 +537,7 @@ public class HalloweenLiveEvent : LiveEventTrigger
     /// </summary>
     public override bool IsComplete()
     {
-        return HaveUn();
+        return HasPerson();
     }
 
 	public override bool HasFogOfWar()

@@ -34,8 +34,6 @@ public class ValentinesLiveEvent : LiveEventTrigger
 
 	protected override void UpdateState()
 	{
-		LiveEventState prevState = liveEvent.State;
-
 		base.UpdateState();
 
 		switch (liveEvent.State)
@@ -111,9 +109,7 @@ public class ValentinesLiveEvent : LiveEventTrigger
 			displayAfterLocation = Collection.GetObject<Explore>("explore_palms");
 		}
 
-		bool result = displayAfterLocation != null && displayAfterLocation.Discover.Amount.IsFull();
-		
-		return result;
+		return displayAfterLocation != null && displayAfterLocation.Discover.Amount.IsFull();
 	}
 
 	//to start valentines rescue event 
@@ -124,9 +120,7 @@ public class ValentinesLiveEvent : LiveEventTrigger
 			conditionLocation = Collection.GetObject<Explore>("explore_cavern");
 		}
 
-		bool result = conditionLocation != null && conditionLocation.Discover.Amount.IsFull();
-		
-		return result;
+		return conditionLocation != null && conditionLocation.Discover.Amount.IsFull();
 	}
 
 	public string GetConditionsText()
