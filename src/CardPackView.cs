@@ -73,8 +73,7 @@ public class CardPackView : DialogView {
         var tagContent = ShopManager.instance.GetPriceTags(new List<Modifier>() { price });
 
         ShopManager.PriceTag priceTag = tagContent[0];
-        string str = DisplayUtil.ToString(priceTag, true, true, false, true);
-        buyText.text = str;
+        buyText.text = DisplayUtil.ToString(priceTag, true, true, false, true);
 
         panel.gameObject.SetActive(false);
         currentCardPack = null;

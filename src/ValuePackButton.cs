@@ -64,12 +64,12 @@ public class ValuePackButton : MonoBehaviour {
 	/// it restarts at 0. With an empty list it waits and changes nothing.
 	/// </summary>
 	private IEnumerator IconUpdate () {
-		Sprite bux = null;
+		Sprite shownIcon = null;
 		while (true) {
 			yield return new WaitForSeconds(3f);
 			if (_icons.Count > 0) {
-				int index = _icons.IndexOf(bux);
-				if (bux == null || index < 0) {
+				int index = _icons.IndexOf(shownIcon);
+				if (shownIcon == null || index < 0) {
 					index = 0;
 				}
 				else {
@@ -78,9 +78,9 @@ public class ValuePackButton : MonoBehaviour {
 					index = (index + 1 + _icons.Count) % _icons.Count;
 				}
 
-				bux = _icons[index];
-				(button.targetGraphic as Image).sprite = bux;
-				DisplayUtil.SetNativeSizeFromSprite(button.targetGraphic as Image, bux);
+				shownIcon = _icons[index];
+				(button.targetGraphic as Image).sprite = shownIcon;
+				DisplayUtil.SetNativeSizeFromSprite(button.targetGraphic as Image, shownIcon);
 			}
 		}
 	}

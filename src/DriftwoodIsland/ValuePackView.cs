@@ -37,7 +37,7 @@ namespace DriftwoodIsland {
 		private RectTransform _container;
 		private ValuePackContent _content;
 		
-		private float height = 110.0f;
+		private float height = padding;
 		private const float padding = 110.0f;
 
 		public ValuePackEvent onBuy = new ValuePackEvent();
