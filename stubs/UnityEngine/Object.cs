@@ -177,7 +177,7 @@ namespace UnityEngine
 
 		internal void DestroyTree()
 		{
-			foreach (Transform child in ((RectTransform)transform).children.ToArray()) child.gameObject.DestroyTree();
+			foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyTree();
 			foreach (Component c in components) { c.Disable(); c.destroyed = true; }
 			Lifecycle.Call(components.OfType<MonoBehaviour>(), "OnDestroy");
 			destroyed = true;

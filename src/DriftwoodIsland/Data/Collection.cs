@@ -77,11 +77,11 @@ namespace DriftwoodIsland.Data
 				return null;
 			}
 
-			private static Amount CreateAmount(XmlElement node, string current)
+			private static Amount CreateAmount(XmlElement node, string currentAttribute)
 			{
 				return new Amount
 				{
-					RawCurrent = float.Parse(node.GetAttribute(current), CultureInfo.InvariantCulture),
+					RawCurrent = float.Parse(node.GetAttribute(currentAttribute), CultureInfo.InvariantCulture),
 					Max = float.Parse(node.GetAttribute("max"), CultureInfo.InvariantCulture),
 					Unlimited = node.GetAttribute("unlimited") == "true"
 				};
